@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TestPanel : MonoBehaviour {
+
+	public GameObject TestPanelGO;
+
+	public void ShowHide() {
+		TestPanelGO.SetActive(!TestPanelGO.activeInHierarchy);
+	}
+
+}
