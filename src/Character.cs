@@ -10,6 +10,11 @@ public static class Character
 		EatZone,EnergizerZone,SleepZone,TrainZone,MinigameZone
 	}
 
+	public enum BuilderId
+	{
+		ER1 = 1,ER2,ER3,ER4
+	}
+
 	public class CharData
 	{
 		public string Name;

@@ -131,7 +131,7 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
     private void RestartItem()
     {
         DOTween.Kill("Moving");
-        if(Character.Selected.CurrentZoneEnum == Character.Zone.TrainZone && Training || Character.Selected.CurrentZoneEnum == Character.Zone.FoodZone && !Training)
+        if(Character.Selected.CurrentZoneEnum == Character.Zone.TrainZone && Training || Character.Selected.CurrentZoneEnum == Character.Zone.EatZone && !Training)
         {
             if(_rt == null)
             {
@@ -144,7 +144,7 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
 
     private void HideItemMesh(MeshRenderer mr)
     {
-        if (Character.Selected.CurrentZoneEnum == Character.Zone.TrainZone && Training || Character.Selected.CurrentZoneEnum == Character.Zone.FoodZone && !Training)
+        if (Character.Selected.CurrentZoneEnum == Character.Zone.TrainZone && Training || Character.Selected.CurrentZoneEnum == Character.Zone.EatZone && !Training)
         {
             _m = mr;
             _resetCalled = true;

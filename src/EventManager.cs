@@ -486,6 +486,8 @@ public class EventManager : MonoBehaviour {
         if (LevelUp != null)
             LevelUp();
 
+        OnChangeCharacterLevelUp();
+
         if(Character.Selected.Level > 2) {
             Character.Selected.Hungry = 100;
             Character.Selected.Train = 100;
@@ -585,6 +587,7 @@ public class EventManager : MonoBehaviour {
                 Character.ZOOMIE.ResetAllStats();
                 break;
         }
+        Character.UnlockCharacter(value.ToString(), true);
 
         Debug.Log("Character Unlocked!: " + value);
 

@@ -52,8 +52,6 @@ public class LocalNotifications : MonoBehaviour
     {
         if(pause && !firstTime)
         {
-            firstTime = false;
-            
             System.DateTime now2 = System.DateTime.Now.AddDays(1);
             // The integer Random.Range excludes 21, so the hour is 18, 19 or 20.
             int TomorrowHour = UnityEngine.Random.Range(18, 21);
@@ -70,6 +68,7 @@ public class LocalNotifications : MonoBehaviour
             // Any other call, including resume, clears all Android notifications.
             AndroidNotifications.clearAll();
         }
+        firstTime = false;
 	}
 
     void OnApplicationQuit()

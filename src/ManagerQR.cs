@@ -18,6 +18,7 @@ public class ManagerQR : MonoBehaviour
 		EasyCodeScanner.OnScannerMessage += onScannerMessage;
 		EasyCodeScanner.OnScannerEvent += onScannerEvent;
 		EasyCodeScanner.OnDecoderMessage += onDecoderMessage;
+		EventManager.QRSCan += InitScanning;
 	}
 
 	void OnDestroy()
@@ -25,6 +26,7 @@ public class ManagerQR : MonoBehaviour
 		EasyCodeScanner.OnScannerMessage -= onScannerMessage;
 		EasyCodeScanner.OnScannerEvent -= onScannerEvent;
 		EasyCodeScanner.OnDecoderMessage -= onDecoderMessage;
+		EventManager.QRSCan -= InitScanning;
 	}
 
 	// Update is called once per frame

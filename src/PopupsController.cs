@@ -123,7 +123,7 @@ public class PopupsController : MonoBehaviour {
 		_target.transform.localScale = Vector3.zero;
 		_target.SetActive(true);
 		_target.transform.DOScale(Vector3.one, EffectTime).SetEase(EaseType).SetId("AnimatePopup");
-		EventManager.OnSound(type ? SoundController.UI.Points : SoundController.UI.Error);
+		EventManager.OnSound(type ? SoundController.UI.Correct : SoundController.UI.Error);
 	}
 
 	public void ClosePopup()	{

@@ -40,7 +40,7 @@ public class ShopController : MonoBehaviour
 
 	private void Start()
 	{
-		if (User.LanguageEnum == User.Language.ENGLISH)
+		if (User.LanguageEnum == User.Languages.English)
 		{
 			SpecialItemsButtonShop.SetActive(true);
 		}

@@ -249,7 +249,7 @@ public class UIItemsController : MonoBehaviour {
     }
 
     private void NoItemDetected() {
-        if (Character.Selected.CurrentZoneEnum != Character.Zone.FoodZone) {
+        if (Character.Selected.CurrentZoneEnum != Character.Zone.EatZone) {
             return;
         }
         SetNoItems(true);
@@ -265,7 +265,7 @@ public class UIItemsController : MonoBehaviour {
 
     private void ShowItem(int i) {
         // Outside the food zone nothing changes, including _itemSelected.
-        if (Character.Selected.CurrentZoneEnum != Character.Zone.FoodZone) {
+        if (Character.Selected.CurrentZoneEnum != Character.Zone.EatZone) {
             return;
         }
         SetNoItems(false);
@@ -286,7 +286,7 @@ public class UIItemsController : MonoBehaviour {
     }
 
     public void ConsumeItem() {
-        if (Character.Selected.CurrentZoneEnum != Character.Zone.FoodZone) {
+        if (Character.Selected.CurrentZoneEnum != Character.Zone.EatZone) {
             return;
         }
         // Checked before the reward counter so an empty slot earns nothing.
@@ -323,7 +323,7 @@ public class UIItemsController : MonoBehaviour {
     }
 
     private void RefreshItems() {
-        if (Character.Selected.CurrentZoneEnum != Character.Zone.FoodZone) {
+        if (Character.Selected.CurrentZoneEnum != Character.Zone.EatZone) {
             return;
         }
         if (AnyOfThatItem(ItemListScript.Items[_itemSelected].Name)) {
@@ -668,6 +668,7 @@ public class UIItemsController : MonoBehaviour {
 
     private IEnumerator OnActionDelayCoroutine() {
         yield return new WaitForSeconds(_t);
+        EventManager.OnAction(_b);
     }
 
     /// <summary>

@@ -191,7 +191,7 @@ public class UITrainingController : MonoBehaviour
         // Stays null if the owner matches no case, which leaves the image without a sprite.
         Sprite auxI = null;
 
-        if (User.LanguageEnum == Language.Spanish)
+        if (User.LanguageEnum == User.Languages.Spanish)
         {
             switch (User.Owner)
             {
@@ -370,6 +370,7 @@ public class UITrainingController : MonoBehaviour
 
     void UpdateMaskStatus()
     {
+        StartCoroutine(FixTimeUpdateMaskStatus());
     }
 
     IEnumerator FixTimeUpdateMaskStatus()
