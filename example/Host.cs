@@ -31,6 +31,7 @@ public static class Host
 		Character.Selected = Character.HOGGY;
 		User.ShopOpened = User.PopupOpened = User.OptionsOpened = false;
 		Game.GetType("LoadLevel").GetField("SceneName").SetValue(null, null);
+		typeof(LanguageManager).GetField("textTable", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Time.timeScale = 1;
 		Scenes.RegisterAll();
 		Engine.LoadScene(scene ?? "Start");
@@ -44,7 +45,9 @@ public static class Host
 
 	public static void Exec(string line)
 	{
-		var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		// Words split at spaces; "quoted words" stay one.
+		var words = System.Text.RegularExpressions.Regex.Matches(line.Trim(), "\"([^\"]*)\"|\\S+")
+			.Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 		if (words.Length == 0 || words[0].StartsWith("#"))
 			return;
 		string rest = line.Trim().Substring(words[0].Length).Trim();

@@ -22,16 +22,6 @@ namespace UnityEngine
 	{
 		public RangeAttribute(float min, float max) { }
 	}
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header) { }
-	}
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip) { }
-	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -43,7 +33,6 @@ namespace UnityEngine
 		internal bool Destroyed;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return _id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode() { return _id; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && Destroyed; }
@@ -72,13 +61,6 @@ namespace UnityEngine
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (go != null)
 				go.transform.root.gameObject.Kept = true;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.Components).OfType<T>()
-				.Concat(Engine.Objects.Where(g => g.activeInHierarchy).OfType<T>()).ToArray();
 		}
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
@@ -118,13 +100,11 @@ namespace UnityEngine
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy
 		{
 			get { return _active && !Destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -160,21 +140,10 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return Components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return Components.FirstOrDefault(type.IsInstanceOfType); }
-		public Component GetComponent(string type) { return Components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return Components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			return transform.Descendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
-				.SelectMany(t => t.gameObject.Components.OfType<T>()).ToArray();
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				foreach (var c in t.gameObject.Components.OfType<T>())
-					return c;
-			return default(T);
+			return transform.Descendants().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.Components.OfType<T>()).FirstOrDefault();
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -195,18 +164,12 @@ namespace UnityEngine
 			if (!Engine.Send(chain, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!Engine.Send(transform.Descendants().Select(t => t.gameObject), methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
 
 		public static GameObject Find(string name)
 		{
 			return Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -222,18 +185,12 @@ namespace UnityEngine
 		public Transform transform { get { return _gameObject.transform; } }
 		public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
-		public bool CompareTag(string t) { return _gameObject.tag == t; }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
 		public void SendMessageUpwards(string methodName, object value = null) { _gameObject.SendMessageUpwards(methodName, value); }
-		public void BroadcastMessage(string methodName, object value = null) { _gameObject.BroadcastMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -259,11 +216,6 @@ namespace UnityEngine
 	{
 		internal float Seconds;
 		public WaitForSeconds(float seconds) { Seconds = seconds; }
-	}
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float Seconds;
-		public WaitForSecondsRealtime(float seconds) { Seconds = seconds; }
 	}
 	public class WaitForFixedUpdate : YieldInstruction { }
 	public class WaitForEndOfFrame : YieldInstruction { }
@@ -364,18 +316,12 @@ namespace UnityEngine
 				StopCoroutine(c);
 		}
 
-		public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, Left = time, Rate = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.Invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, Left = time, Rate = repeatRate });
-		}
+		public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, Left = time }); }
 		public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.Owner == this); }
 		public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.Invokes.Any(i => i.Owner == this && i.Method == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform _parent;
 		internal readonly List<Transform> Children = new List<Transform>();
@@ -393,37 +339,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return Children.Count; } }
-		public Transform GetChild(int index) { return Children[index]; }
-		public IEnumerator GetEnumerator() { return Children.ToList().GetEnumerator(); }
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.Children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (_parent == null)
-				return;
-			_parent.Children.Remove(this);
-			_parent.Children.Insert(Math.Min(index, _parent.Children.Count), this);
-		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (var part in path.Split('/'))
-			{
-				t = t.Children.FirstOrDefault(c => c.name == part);
-				if (t == null)
-					return null;
-			}
-			return t;
-		}
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == p)
-					return true;
-			return false;
-		}
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -475,15 +390,12 @@ namespace UnityEngine
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -510,12 +422,7 @@ namespace UnityEngine
 			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 		}
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin { get; set; }
-		public Vector2 offsetMax { get; set; }
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 	}
 
 	public static class Debug
@@ -528,13 +435,8 @@ namespace UnityEngine
 			Logged?.Invoke(line);
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogException(Exception e) { Write("Error: ", e); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Time
@@ -542,34 +444,22 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1;
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - Engine.LevelStart; } }
 		public static int frameCount { get; internal set; }
 	}
-
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor, OSXEditor }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string persistentDataPath { get { return Engine.DataPath("persistent"); } }
 		public static string dataPath { get { return Engine.DataPath("data"); } }
-		public static int targetFrameRate { get; set; }
-		public static string productName { get; set; } = "Game";
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 		public static void LoadLevel(int index) { Engine.RequestLoad(Engine.SceneNames[index]); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(Engine.SceneNames[index]); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 	}
 
 	public static class Engine
@@ -578,7 +468,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour Owner;
 			public string Method;
-			public float Left, Rate;
+			public float Left;
 		}
 
 		public static readonly List<GameObject> Objects = new List<GameObject>();
@@ -590,7 +480,6 @@ namespace UnityEngine
 		static string _load;
 		static AsyncOperation _loadOp;
 		internal static bool Building;
-		internal static float LevelStart;
 		static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public const float Step = 0.02f;
@@ -641,7 +530,6 @@ namespace UnityEngine
 				DestroyNow(g);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = SceneNames.IndexOf(name);
-			LevelStart = Time.time;
 			int first = Objects.Count;
 			Building = true;
 			try
@@ -764,10 +652,7 @@ namespace UnityEngine
 				i.Left -= Time.deltaTime;
 				if (i.Left > 0 || !Invokes.Contains(i))
 					continue;
-				if (i.Rate < 0)
-					Invokes.Remove(i);
-				else
-					i.Left += i.Rate;
+				Invokes.Remove(i);
 				Invoke(i.Owner, Method(i.Owner.GetType(), i.Method), null);
 			}
 			Each("Update");
@@ -809,8 +694,6 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _:
 					return (c.WaitLeft -= Time.deltaTime) <= 0;
-				case WaitForSecondsRealtime _:
-					return (c.WaitLeft -= Time.unscaledDeltaTime) <= 0;
 				case AsyncOperation a:
 					return a.isDone;
 				case Coroutine n:
@@ -860,7 +743,7 @@ namespace UnityEngine
 				}
 				c.Waiting = y;
 				c.Since = Time.frameCount;
-				c.WaitLeft = y is WaitForSeconds w ? w.Seconds : y is WaitForSecondsRealtime r ? r.Seconds : 0;
+				c.WaitLeft = y is WaitForSeconds w ? w.Seconds : 0;
 				if (y is CustomYieldInstruction ci && !ci.keepWaiting || y is Coroutine n && n.Done)
 					continue;
 				return;
@@ -962,7 +845,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Dictionary<object, object> map)
 		{
-			var g = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+			var g = new GameObject(source.name) { tag = source.tag };
 			if (!source.activeSelf)
 				g.SetActive(false);
 			map[source] = g;
@@ -974,9 +857,6 @@ namespace UnityEngine
 			if (st is RectTransform sr && gt is RectTransform gr)
 			{
 				gr.sizeDelta = sr.sizeDelta;
-				gr.anchorMin = sr.anchorMin;
-				gr.anchorMax = sr.anchorMax;
-				gr.pivot = sr.pivot;
 			}
 			foreach (var c in source.Components)
 				if (!(c is Transform))
@@ -1053,17 +933,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-		public int buildIndex;
-	}
-
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
 		public static void LoadScene(string name) { Application.LoadLevel(name); }
-		public static void LoadScene(int index) { Application.LoadLevel(index); }
-		public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
 	}
 }
