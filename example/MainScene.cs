@@ -154,7 +154,7 @@ public static partial class Scenes
 		games.MinigameText = Label("MinigameText", minigame);
 		games.TextMinigames = new UIMinigamesController.TextMinigamesClass { Hedgehog = "MinigameHoggy", Kangaroo = "MinigameBouncy", Koala = "MinigameKoya", Turtle = "MinigameZoomie" };
 		Btn("PlayMinigame", minigame, games.PlayMinigame);
-		Traduce(Label("MinigameTitle", minigame), "Minigames");
+		Traduce(Label("MinigameTitle", minigame), "Minigames").KeysToChange = new[] { new TraduceText.KeyClass { Key = "SelectedName", Get = "XXX" } };
 
 		// Coins fly to the currency icon
 		var coins = Add<CoinController>("Coins", canvas);
@@ -237,6 +237,9 @@ public static partial class Scenes
 			{
 				var screen = Off(Obj("TutorialStep" + i, partTwo));
 				Traduce(Label("TutorialStepText" + i, screen), "TutorialStep" + i);
+				// The screens that no game event ends have a button that goes on.
+				if (i == 4 || i == 5 || i == 7 || i == 8)
+					Btn("TutorialOk", screen, EventManager.OnTutorialChangeScreen);
 				return new TutorialController.ScreenClass { Parent = screen, GoToEnable = new GameObject[0], GoToDisable = i == 1 ? new[] { Obj("DragHint", screen) } : new GameObject[0] };
 			}).ToArray()
 		};

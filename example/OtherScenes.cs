@@ -91,7 +91,7 @@ public static partial class Scenes
 		// The spawner rolls rocks in patterns: the first two kinds on one side, the last two on the other.
 		var spawner = Add<FallSpawner>("Spawner");
 		spawner.transform.localPosition = new Vector3(0, 1, 15);
-		spawner.gameObject.AddComponent<AudioSource>();
+		Loop(spawner.gameObject, "Rolling");
 		spawner.obstacles = Enumerable.Range(0, 4).Select(Rock).ToArray();
 	}
 
@@ -152,7 +152,7 @@ public static partial class Scenes
 		var fiuuu = Obj("Fiuuu", null, "Player");
 		fiuuu.AddComponent<Rigidbody>().useGravity = false;
 		fiuuu.AddComponent<BoxCollider>();
-		fiuuu.AddComponent<AudioSource>();
+		Loop(fiuuu, "Wind");
 		var control = fiuuu.AddComponent<ControlFiuuu>();
 		control.model = Models(fiuuu);
 		control.popupFinish = ui.finish;
@@ -200,9 +200,7 @@ public static partial class Scenes
 	static (GameObject canvas, GameObject finish, TextMeshProUGUI score) MinigameUI(string game)
 	{
 		Camera();
-		var music = Add<AudioSource>("Music");
-		music.clip = (AudioClip)Blank(typeof(AudioClip), game + "Music");
-		music.loop = true;
+		var music = Loop(Obj("Music"), game + "Music");
 		music.volume = 0;
 		music.gameObject.AddComponent<MinigameMusic>();
 		Add<GoogleAnalyticsMinigame>("Analytics").minigame_name = game;
@@ -278,8 +276,17 @@ public static partial class Scenes
 		panel.TestPanelGO = Obj("DevPanel", canvas);
 		panel.TestPanelGO.SetActive(false);
 		Btn("TestPanelButton", canvas, panel.ShowHide);
+		// It records every frame between two Space presses, into the folder of the player's language.
 		var render = Add<Camera>("RenderCamera", panel.TestPanelGO).gameObject.AddComponent<Render_axel>();
 		render.Path = Application.dataPath;
+		render.Video = true;
+		render.SaveOnLanguageSubFolder = true;
+		foreach (var lang in System.Enum.GetNames(typeof(User.Languages)))
+			System.IO.Directory.CreateDirectory(Application.dataPath + "/" + lang);
+		// A button (and the Escape key) back to Main Screen.
+		var back = Obj("MainButton", canvas).AddComponent<LoadSceneOnClick>();
+		back.LevelDestination = "Main Screen";
+		back.BackButton = true;
 		// Simon says with its ten buttons.
 		Add<ControlPulsadoresSimon>("Simon");
 		Pulsadores();
@@ -306,6 +313,15 @@ public static partial class Scenes
 		var moon = Add<RotateAround>("Moon");
 		moon.transform.localPosition = new Vector3(2, 0, 0);
 		moon.Target = Obj("Planet").transform;
+	}
+
+	// A looping sound that plays from the start, as the games' music and noises do.
+	static AudioSource Loop(GameObject go, string clip)
+	{
+		var sound = go.AddComponent<AudioSource>();
+		sound.clip = (AudioClip)Blank(typeof(AudioClip), clip);
+		sound.loop = true;
+		return sound;
 	}
 
 	// The main camera (tagged MainCamera).

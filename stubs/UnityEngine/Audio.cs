@@ -52,7 +52,11 @@ namespace UnityEngine
 			if (_playing)
 				Played.Add(clip.name);
 		}
-		public void Stop() { _playing = false; }
+		public void Stop()
+		{
+			Unwoken.Remove(this);
+			_playing = false;
+		}
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1)
 		{
 			if (clip == null)
