@@ -5,11 +5,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 namespace DG.Tweening.Plugins.Options
 {
-	// Plug-in options of a tweener; the stand-in's plug-ins take none.
+	// Plug-in options of a tweener; the stand-in's plug-ins take none (the game's scripts import the namespace).
 	public struct NoOptions
 	{
 	}
@@ -21,7 +20,7 @@ namespace DG.Tweening.Core
 	public delegate void DOSetter<in T>(T pNewValue);
 
 	// Reads the start value when it first plays, then sets at(start, end, easedFraction) on every step.
-	public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+	public class TweenerCore<T1, T2> : Tweener
 	{
 		readonly DOGetter<T1> _get;
 		readonly DOSetter<T1> _set;
@@ -207,48 +206,35 @@ namespace DG.Tweening
 					bool end = t.elapsed >= t.Full - 1e-4f;
 					t.Seek(end ? t.Full : t.elapsed);
 					if (end)
-						Complete(t);
+					{
+						_active.Remove(t);
+						t.onComplete?.Invoke();
+					}
 				}
-		}
-
-		static void Complete(Tween t)
-		{
-			_active.Remove(t);
-			t.onComplete?.Invoke();
 		}
 
 		public static void Kill(object id, bool complete = false)
 		{
-			foreach (var t in _active.ToArray())
-				if (_active.Contains(t) && Equals(t.id, id))
-				{
-					if (complete && t.loops >= 0 && !t.Dead)
-					{
-						t.Seek(t.Full);
-						Complete(t);
-					}
-					else
-						_active.Remove(t);
-				}
+			_active.RemoveAll(t => Equals(t.id, id));
 		}
 
 		public static Sequence Sequence() { return new Sequence(); }
 		// Host only: drops every tween, for a fresh start.
 		public static void Clear() { _active.Clear(); }
 
-		public static TweenerCore<float, float, NoOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+		public static TweenerCore<float, float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			return new TweenerCore<float, float, NoOptions>(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
+			return new TweenerCore<float, float>(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
 		}
 
-		public static TweenerCore<Vector2, Vector2, NoOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
+		public static TweenerCore<Vector2, Vector2> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
 		{
-			return new TweenerCore<Vector2, Vector2, NoOptions>(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
+			return new TweenerCore<Vector2, Vector2>(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
 		}
 
-		public static TweenerCore<Vector3, Vector3, NoOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
+		public static TweenerCore<Vector3, Vector3> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
 		{
-			return new TweenerCore<Vector3, Vector3, NoOptions>(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
+			return new TweenerCore<Vector3, Vector3>(getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
 		}
 	}
 
@@ -288,8 +274,6 @@ namespace DG.Tweening
 			return t;
 		}
 
-		static float Snap(float v, bool snapping) { return snapping ? MathF.Round(v) : v; }
-
 		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
 		{
 			return DOTween.To(() => t.position, v => t.position = v, endValue, duration).On(t);
@@ -297,12 +281,12 @@ namespace DG.Tweening
 
 		public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
 		{
-			return DOTween.To(() => t.position.x, v => t.position = new Vector3(Snap(v, snapping), t.position.y, t.position.z), endValue, duration).On(t);
+			return DOTween.To(() => t.position.x, v => t.position = new Vector3(v, t.position.y, t.position.z), endValue, duration).On(t);
 		}
 
-		public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
+		public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping)
 		{
-			return DOTween.To(() => t.position.y, v => t.position = new Vector3(t.position.x, Snap(v, snapping), t.position.z), endValue, duration).On(t);
+			return DOTween.To(() => t.position.y, v => t.position = new Vector3(t.position.x, v, t.position.z), endValue, duration).On(t);
 		}
 
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
@@ -323,7 +307,7 @@ namespace DG.Tweening
 		// Fast: each Euler angle turns the short way (at most 180 degrees).
 		public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
 		{
-			return new TweenerCore<Vector3, Vector3, NoOptions>(() => t.eulerAngles, v => t.rotation = Quaternion.Euler(v), endValue, duration,
+			return new TweenerCore<Vector3, Vector3>(() => t.eulerAngles, v => t.rotation = Quaternion.Euler(v), endValue, duration,
 				(a, b, f) => a + new Vector3(Short(b.x - a.x), Short(b.y - a.y), Short(b.z - a.z)) * f).On(t);
 		}
 
@@ -333,12 +317,12 @@ namespace DG.Tweening
 			return a > 180 ? a - 360 : a < -180 ? a + 360 : a;
 		}
 
-		public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false)
+		public static Tweener DOShakePosition(this Transform t, float duration, float strength, int vibrato, float randomness, bool snapping)
 		{
-			return Shake(() => t.localPosition, v => t.localPosition = new Vector3(Snap(v.x, snapping), Snap(v.y, snapping), Snap(v.z, snapping)), duration, strength, vibrato, randomness).On(t);
+			return Shake(() => t.localPosition, v => t.localPosition = v, duration, strength, vibrato, randomness).On(t);
 		}
 
-		public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1, int vibrato = 10, float randomness = 90)
+		public static Tweener DOShakeScale(this Transform t, float duration, float strength, int vibrato = 10, float randomness = 90)
 		{
 			return Shake(() => t.localScale, v => t.localScale = v, duration, strength, vibrato, randomness).On(t);
 		}
@@ -356,7 +340,7 @@ namespace DG.Tweening
 				float r = angle * MathF.PI / 180;
 				points[i] = new Vector3(MathF.Cos(r), MathF.Sin(r), 0) * (strength * (n - 1 - i) / (n - 1));
 			}
-			return new TweenerCore<Vector3, Vector3[], NoOptions>(get, set, points, duration, (a, p, f) =>
+			return new TweenerCore<Vector3, Vector3[]>(get, set, points, duration, (a, p, f) =>
 			{
 				float x = f * p.Length;
 				int i = Math.Min((int)x, p.Length - 1);
@@ -382,7 +366,7 @@ namespace DG.Tweening
 
 		static Tweener ColorTo(DOGetter<Color> get, DOSetter<Color> set, Color end, float duration)
 		{
-			return new TweenerCore<Color, Color, NoOptions>(get, set, end, duration,
+			return new TweenerCore<Color, Color>(get, set, end, duration,
 				(a, b, f) => new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f));
 		}
 	}

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public float volume { get; set; } = 1;
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get { return _playing && (loop || Time.unscaledTime - _start < clip.length); } }
 
 		static AudioSource()
@@ -33,7 +32,7 @@ namespace UnityEngine
 				foreach (var s in Unwoken.Where(s => s.Destroyed || s.gameObject.activeInHierarchy).ToList())
 				{
 					Unwoken.Remove(s);
-					if (!s.Destroyed && s.playOnAwake && s.enabled && s.clip != null)
+					if (!s.Destroyed && s.enabled && s.clip != null)
 						s.Play();
 				}
 			};
@@ -57,7 +56,7 @@ namespace UnityEngine
 			Unwoken.Remove(this);
 			_playing = false;
 		}
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1)
+		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip == null)
 				Debug.LogWarning("PlayOneShot was called with a null AudioClip.");

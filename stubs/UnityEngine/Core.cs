@@ -63,20 +63,10 @@ namespace UnityEngine
 				go.transform.root.gameObject.Kept = true;
 		}
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Engine.Clone(original, position, rotation, null);
-		}
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, null, null, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Engine.Clone(original, position, rotation, null);
-		}
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Engine.Clone(original, null, null, parent);
 		}
 	}
 
@@ -87,7 +77,6 @@ namespace UnityEngine
 		bool _active = true;
 		Transform _transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -146,16 +135,13 @@ namespace UnityEngine
 			return transform.Descendants().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.Components.OfType<T>()).FirstOrDefault();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.Send(new[] { this }, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, object value = null) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			var chain = new List<GameObject>();
@@ -188,8 +174,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value = null) { _gameObject.SendMessage(methodName, value); }
 		public void SendMessageUpwards(string methodName, object value = null) { _gameObject.SendMessageUpwards(methodName, value); }
 	}
 
@@ -229,8 +214,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0.9f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public class Coroutine : YieldInstruction
@@ -241,7 +224,6 @@ namespace UnityEngine
 		internal float WaitLeft;
 		internal bool Done;
 		internal int Since;
-		internal IEnumerator Root;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -275,7 +257,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			var c = new Coroutine { Owner = this, Root = routine };
+			var c = new Coroutine { Owner = this };
 			c.Stack.Push(routine);
 			Routines.Add(c);
 			Engine.Advance(c);
@@ -287,7 +269,6 @@ namespace UnityEngine
 			MethodInfo m = Engine.Method(GetType(), methodName);
 			var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
 			var c = StartCoroutine(e);
-			c.Root = null;
 			Named[c] = methodName;
 			return c;
 		}
@@ -295,11 +276,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			foreach (var c in Named.Where(p => p.Value == methodName).Select(p => p.Key).ToList())
-				StopCoroutine(c);
-		}
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (var c in Routines.Where(r => r.Root == routine).ToList())
 				StopCoroutine(c);
 		}
 		public void StopCoroutine(Coroutine routine)
@@ -317,7 +293,6 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string methodName, float time) { Engine.Invokes.Add(new Engine.Invocation { Owner = this, Method = methodName, Left = time }); }
-		public void CancelInvoke() { Engine.Invokes.RemoveAll(i => i.Owner == this); }
 		public void CancelInvoke(string methodName) { Engine.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
 	}
 
@@ -391,8 +366,6 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Translate(Vector3 translation) { position += rotation * translation; }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
@@ -403,7 +376,6 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
@@ -443,7 +415,6 @@ namespace UnityEngine
 	{
 		public static float timeScale { get; set; } = 1;
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static int frameCount { get; internal set; }
@@ -622,7 +593,6 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			Time.unscaledDeltaTime = Step;
 			Time.deltaTime = Step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += Step;
@@ -935,6 +905,5 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
 	}
 }

@@ -10,10 +10,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData
 	{
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public GameObject pointerDrag { get; set; }
-		public GameObject pointerEnter { get; set; }
 	}
 
 	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
@@ -64,52 +60,45 @@ namespace UnityEngine.EventSystems
 
 		static PointerEventData At(GameObject go)
 		{
-			Vector2 p = go.transform.position;
-			return new PointerEventData { position = p, pressPosition = p, pointerEnter = go };
+			return new PointerEventData { position = go.transform.position };
 		}
 
-		// A press and release on go: down, up, click. False when the pointer can't hit go.
-		public static bool Click(GameObject go)
+		// A press and release on go: down, up, click; nothing when the pointer can't hit go.
+		public static void Click(GameObject go)
 		{
 			if (!Hits(go))
-				return false;
+				return;
 			var data = At(go);
 			Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
 			Send<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
 			Send<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick(d));
-			return true;
 		}
 
-		// The mouse pressed on go moves by delta in steps moves, one frame each, and lifts over dropOn
-		// (if given): enter, down, begin drag, drag (steps times), up, drop, end drag, exit. Input's
-		// mouse follows. False when the pointer can't hit go.
-		public static bool Drag(GameObject go, Vector2 delta, int steps, GameObject dropOn = null)
+		// The mouse pressed on go moves by delta in steps moves, one frame each, and lifts: enter, down,
+		// begin drag, drag (steps times), up, end drag, exit. Input's mouse follows. Nothing when the
+		// pointer can't hit go.
+		public static void Drag(GameObject go, Vector2 delta, int steps)
 		{
 			if (!Hits(go))
-				return false;
+				return;
 			var data = At(go);
-			data.pointerDrag = go;
+			Vector2 start = data.position;
 			Send<IPointerEnterHandler>(go, data, (h, d) => h.OnPointerEnter(d));
 			Input.SetMouse(true, data.position);
 			Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
 			for (int i = 1; i <= steps; i++)
 			{
-				data.delta = delta * (1f / steps);
-				data.position = data.pressPosition + delta * ((float)i / steps);
+				data.position = start + delta * ((float)i / steps);
 				Input.SetMouse(true, data.position);
 				if (i == 1)
 					Send<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
 				Send<IDragHandler>(go, data, (h, d) => h.OnDrag(d));
 				Engine.Frame();
 			}
-			data.delta = Vector2.zero;
 			Input.SetMouse(false, data.position);
 			Send<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
-			if (Hits(dropOn))
-				Send<IDropHandler>(dropOn, data, (h, d) => h.OnDrop(d));
 			Send<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag(d));
 			Send<IPointerExitHandler>(go, data, (h, d) => h.OnPointerExit(d));
-			return true;
 		}
 	}
 }

@@ -43,7 +43,7 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture : Object
 	{
@@ -94,10 +94,10 @@ namespace UnityEngine
 			new StbImageWriteSharp.ImageWriter().WritePng(Bytes(4), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, s);
 			return s.ToArray();
 		}
-		public byte[] EncodeToJPG(int quality = 75)
+		public byte[] EncodeToJPG()
 		{
 			var s = new MemoryStream();
-			new StbImageWriteSharp.ImageWriter().WriteJpg(Bytes(3), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlue, s, quality);
+			new StbImageWriteSharp.ImageWriter().WriteJpg(Bytes(3), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlue, s, 75);
 			return s.ToArray();
 		}
 		public bool LoadImage(byte[] data)
@@ -136,24 +136,22 @@ namespace UnityEngine
 	// A camera that gives blank pictures.
 	public class WebCamTexture : Texture
 	{
-		public bool isPlaying { get; private set; }
 		public WebCamTexture()
 		{
 			width = height = 16;
 		}
 		public void Play()
 		{
-			isPlaying = true;
 			width = 640;
 			height = 480;
 		}
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 		public Color[] GetPixels() { return Enumerable.Repeat(Color.black, width * height).ToArray(); }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize { get; set; } = 5;
+		public float orthographicSize { get; } = 5;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public RenderTexture targetTexture { get; set; }
 
@@ -162,13 +160,8 @@ namespace UnityEngine
 			get { return GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
 		}
 		public void Render() { }
-		// An orthographic map from screen pixels to the camera's near plane.
-		public Ray ScreenPointToRay(Vector3 pos)
-		{
-			float h = orthographicSize, w = h * Screen.width / Screen.height;
-			Vector3 p = new Vector3((pos.x / Screen.width * 2 - 1) * w, (pos.y / Screen.height * 2 - 1) * h, nearClipPlane);
-			return new Ray(transform.position + transform.rotation * p, transform.forward);
-		}
+		// Raycasts hit what the host says is under the pointer, so the ray holds nothing.
+		public Ray ScreenPointToRay(Vector3 pos) { return new Ray(); }
 	}
 
 	public struct Resolution
@@ -197,8 +190,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput }
+	public enum FullScreenMovieScalingMode { Fill }
 
 	public static class Handheld
 	{

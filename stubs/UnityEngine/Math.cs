@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static Vector2 operator *(Vector2 a, float f) => new Vector2(a.x * f, a.y * f);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-		public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1})");
 	}
 
 	public struct Vector3
@@ -129,7 +128,6 @@ namespace UnityEngine
 			Vector3 u = new Vector3(q.x, q.y, q.z), t = 2 * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-		public override string ToString() => FormattableString.Invariant($"({x:F1}, {y:F1}, {z:F1}, {w:F1})");
 	}
 
 	public struct Color
@@ -146,7 +144,6 @@ namespace UnityEngine
 		public static Color black => new Color(0, 0, 0, 1);
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color green => new Color(0, 1, 0, 1);
-		public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 	}
 
 	public struct Rect
@@ -162,7 +159,6 @@ namespace UnityEngine
 		public Rect(Rect r) : this(r.x, r.y, r.width, r.height)
 		{
 		}
-		public override string ToString() => FormattableString.Invariant($"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})");
 	}
 
 	// Seeded once with a fixed seed, so runs repeat.

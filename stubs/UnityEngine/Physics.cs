@@ -4,8 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
+	public enum RigidbodyConstraints { FreezeRotation = 112 }
 
 	public class Rigidbody : Component
 	{
@@ -25,12 +24,9 @@ namespace UnityEngine
 			};
 		}
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		public void AddForce(Vector3 force)
 		{
-			if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange)
-				velocity += mode == ForceMode.Impulse ? force * (1 / mass) : force;
-			else
-				_acceleration += mode == ForceMode.Force ? force * (1 / mass) : force;
+			_acceleration += force * (1 / mass);
 		}
 
 		void Step(float dt)
@@ -46,7 +42,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 	}
 	public class BoxCollider : Collider
@@ -59,24 +54,13 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
 	}
 
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			this.origin = origin;
-			this.direction = direction;
-		}
-	}
+	public struct Ray { }
 
 	public struct RaycastHit
 	{
-		public Collider collider { get; internal set; }
 		public Transform transform { get; internal set; }
-		public Vector3 point { get; internal set; }
 	}
 
 	public static class Physics
@@ -90,7 +74,7 @@ namespace UnityEngine
 			hit = default(RaycastHit);
 			if (PointerTarget == null || !PointerTarget.activeInHierarchy)
 				return false;
-			hit = new RaycastHit { collider = PointerTarget.GetComponent<Collider>(), transform = PointerTarget.transform, point = PointerTarget.transform.position };
+			hit = new RaycastHit { transform = PointerTarget.transform };
 			return true;
 		}
 

@@ -29,27 +29,22 @@ namespace UnityEngine
 			prefs[key] = value;
 		}
 
-		public static int GetInt(string key, int defaultValue = 0)
+		public static int GetInt(string key)
 		{
 			object v;
-			return prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+			return prefs.TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
+		public static float GetFloat(string key)
 		{
 			object v;
-			return prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+			return prefs.TryGetValue(key, out v) && v is float ? (float)v : 0;
 		}
 
-		public static string GetString(string key, string defaultValue = "")
+		public static string GetString(string key)
 		{
 			object v;
-			return prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return prefs.ContainsKey(key);
+			return prefs.TryGetValue(key, out v) && v is string ? (string)v : "";
 		}
 
 		public static void DeleteKey(string key)
@@ -60,10 +55,6 @@ namespace UnityEngine
 		public static void DeleteAll()
 		{
 			prefs.Clear();
-		}
-
-		public static void Save()
-		{
 		}
 	}
 }

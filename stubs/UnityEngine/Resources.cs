@@ -9,12 +9,10 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 	}
 
 	public static class Resources
 	{
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static Object Load(string path)
 		{
 			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
@@ -30,7 +28,7 @@ namespace UnityEngine
 				case ".mp3":
 					return AudioClip.Create(name, 1);
 				default:
-					return new TextAsset { name = name, text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+					return new TextAsset { name = name, text = File.ReadAllText(file) };
 			}
 		}
 

@@ -44,7 +44,6 @@ namespace UnityEngine.Events
 			if (Engine.Building)
 				Persistent.Add(call);
 		}
-		public void RemoveListener(UnityAction call) { _calls.Remove(call); }
 		public void RemoveAllListeners() { _calls.Clear(); }
 		public void Invoke()
 		{
@@ -75,12 +74,7 @@ namespace UnityEngine.UI
 
 	public class Button : MonoBehaviour, IPointerClickHandler
 	{
-		[Serializable]
-		public class ButtonClickedEvent : Events.UnityEvent
-		{
-		}
-
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		public Events.UnityEvent onClick = new Events.UnityEvent();
 		public bool interactable { get; set; } = true;
 
 		public void Press()
@@ -94,8 +88,7 @@ namespace UnityEngine.UI
 
 	public class Slider : MonoBehaviour
 	{
-		float _value;
-		public float value { get { return _value; } set { _value = Math.Clamp(value, 0f, 1f); } }
+		public float value { get; set; }
 	}
 
 	public class ScrollRect : MonoBehaviour

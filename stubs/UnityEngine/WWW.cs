@@ -10,25 +10,19 @@ namespace UnityEngine
 {
 	public class WWW : CustomYieldInstruction
 	{
-		volatile bool _done;
 		Task _fetch;
 
-		public string url { get; private set; }
-		public byte[] bytes { get; private set; }
-		public string text { get; private set; }
-		public string data { get { return text; } }
+		public string data { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return _done; } }
 		// The frames wait for the answer (at most 10 s), so that a run repeats.
-		public override bool keepWaiting { get { _fetch.Wait(10000); return !_done; } }
+		public override bool keepWaiting { get { return !_fetch.Wait(10000); } }
 
 		public WWW(string url)
 		{
-			this.url = url;
-			_fetch = Task.Run(Fetch);
+			_fetch = Task.Run(() => Fetch(url));
 		}
 
-		async Task Fetch()
+		async Task Fetch(string url)
 		{
 			string proxy = Environment.GetEnvironmentVariable("WWW_PROXY");
 			try
@@ -36,8 +30,7 @@ namespace UnityEngine
 				using var client = new HttpClient(string.IsNullOrEmpty(proxy) ? new HttpClientHandler()
 					: new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true });
 				var response = await client.GetAsync(url);
-				bytes = await response.Content.ReadAsByteArrayAsync();
-				text = Encoding.UTF8.GetString(bytes);
+				data = Encoding.UTF8.GetString(await response.Content.ReadAsByteArrayAsync());
 				if (!response.IsSuccessStatusCode)
 					error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
@@ -45,7 +38,6 @@ namespace UnityEngine
 			{
 				error = e.Message;
 			}
-			_done = true;
 		}
 
 		public static string EscapeURL(string s) { return System.Web.HttpUtility.UrlEncode(s); }
