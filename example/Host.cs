@@ -20,6 +20,7 @@ public static class Host
 		string line;
 		while ((line = Console.ReadLine()) != null)
 			Exec(line);
+		Engine.Broadcast("OnApplicationQuit", null);
 	}
 
 	// Loads the scene (scene 0 without a name), with no saved state left from an earlier start.

@@ -53,8 +53,7 @@ public static partial class Scenes
 	// An inactive object that Instantiate copies, as a prefab asset.
 	public static GameObject Prefab(string name)
 	{
-		var go = Obj(name, Assets);
-		return go;
+		return Obj(name, Assets);
 	}
 
 	static GameObject _assets;
