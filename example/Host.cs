@@ -138,6 +138,10 @@ public static class Host
 	{
 		if (t.IsEnum)
 			return Enum.Parse(t, s);
+		if (typeof(Component).IsAssignableFrom(t))
+			return Find(s).GetComponent(t);
+		if (t == typeof(Sprite))
+			return new Sprite { name = s };
 		if (t == typeof(Vector2) || t == typeof(Vector3))
 		{
 			var v = s.Split(',').Select(Num).ToArray();

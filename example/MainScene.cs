@@ -362,6 +362,7 @@ public static partial class Scenes
 			Entry("Guanaban", ItemAtributes.ItemTypesEnum.Fruits, 10, 10),
 			Entry("Ketungo", ItemAtributes.ItemTypesEnum.Bugs, 15, 15),
 			Entry("Kumewa", ItemAtributes.ItemTypesEnum.Fruits, 50, 0, "3333"),
+			Entry("Pitaya", ItemAtributes.ItemTypesEnum.Plants, 30, 0, "4444", special: false),
 			Entry("Push Ups", ItemAtributes.ItemTypesEnum.Trainings, 25, 20),
 			Entry("Break Dance", ItemAtributes.ItemTypesEnum.Trainings, 50, 0, "1111", ItemAtributes.TrainTypeEnum.BreakDance),
 			Entry("Ultraelement", ItemAtributes.ItemTypesEnum.Energetics, 20, 30),
@@ -370,10 +371,10 @@ public static partial class Scenes
 		return list;
 	}
 
-	static ItemAtributes Entry(string name, ItemAtributes.ItemTypesEnum type, int value, int price, string code = null, ItemAtributes.TrainTypeEnum train = ItemAtributes.TrainTypeEnum.PushUps2H)
+	static ItemAtributes Entry(string name, ItemAtributes.ItemTypesEnum type, int value, int price, string code = null, ItemAtributes.TrainTypeEnum train = ItemAtributes.TrainTypeEnum.PushUps2H, bool special = true)
 	{
 		var model = Mesh(Prefab(name + "Model"));
-		return new ItemAtributes { Name = name, Type = type, Value = value, Price = price, TrainType = train, Image = Art(name), Model = model, Locked = code != null, SpecialItem = code != null, Code = code ?? "" };
+		return new ItemAtributes { Name = name, Type = type, Value = value, Price = price, TrainType = train, Image = Art(name), Model = model, Locked = code != null, SpecialItem = code != null && special, Code = code ?? "" };
 	}
 
 	// A shop card: the Item component with its model place, texts, images and buy button.

@@ -34,10 +34,10 @@ public class ShopTests : ShopPlay
 	public void S1_TheShopListsTheCatalogueByTypeAndSwitchesPanels()
 	{
 		Main("click ShopButton");
-		Assert.Equal(new[] { "3333", "1111", "2222" }, User.ItemCodes);
+		Assert.Equal(new[] { "3333", "4444", "1111", "2222" }, User.ItemCodes);
 		var cards = Engine.Objects.Where(g => g.GetComponent<Item>() != null && g.transform.parent.name.EndsWith("Panel"))
 			.Select(g => g.transform.parent.name + ":" + g.GetComponent<Item>().ItemName.text);
-		Assert.Equal("FruitsPanel:Guanaban BugsPanel:Ketungo SpecialItemsPanel:Kumewa TrainingsPanel:Push Ups SpecialItemsPanel:Break Dance EnergeticsPanel:Ultraelement SpecialItemsPanel:Súper Ultraelement", string.Join(" ", cards));
+		Assert.Equal("FruitsPanel:Guanaban BugsPanel:Ketungo SpecialItemsPanel:Kumewa PlantsPanel:Pitaya TrainingsPanel:Push Ups SpecialItemsPanel:Break Dance EnergeticsPanel:Ultraelement SpecialItemsPanel:Súper Ultraelement", string.Join(" ", cards));
 		Assert.Contains("ItemName: Guanaban", Shown());
 		Do("click TrainingsTab");
 		Assert.Contains("ItemName: Push Ups", Shown());
@@ -47,10 +47,10 @@ public class ShopTests : ShopPlay
 		Do("send Shop ShowSpecialItemsPanel");
 		Assert.Contains("ItemName: Kumewa", Shown());
 		Assert.DoesNotContain("Ketungo", Shown());
-		var panel = Get<RectTransform>("EnergeticsPanel");
-		Get<ShopController>("Shop").MovePanel(panel, -300);
-		Do("wait 1");
-		Assert.Equal(new Vector2(-300, 0), panel.anchoredPosition);
+		Do("send Shop MovePanel EnergeticsPanel -300", "wait 1");
+		Assert.Equal(new Vector2(-300, 0), Get<RectTransform>("EnergeticsPanel").anchoredPosition);
+		Do("send Shop MovePanel EnergeticsPanel 0", "wait 1");
+		Assert.Same(Get<RectTransform>("EnergeticsPanel"), Get<ShopController>("Shop").ScrollRectContent.content);
 	}
 
 	[Fact]
@@ -76,9 +76,7 @@ public class ShopTests : ShopPlay
 	[Fact]
 	public void S4_AnEnergeticItemBuysAsTheShopDoes()
 	{
-		Main();
-		Get<EnergeticItem>("EnergeticItem").SetupItem(Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero), "Ultraelement", 20, 30, false);
-		Do("click EnergeticBuyButton");
+		Main("send EnergeticItem SetupItem Ultraelement Ultraelement 20 30 False", "click EnergeticBuyButton");
 		Assert.Equal(20, User.Currency);
 		Assert.Equal(1, User.Item.GetItem("Ultraelement"));
 		Do("click EnergeticBuyButton");
@@ -145,11 +143,7 @@ public class ShopTests : ShopPlay
 		Main("call User.set_Language English", "click ShopButton", "click SpecialTab", "click BuyButton");
 		Assert.Contains("popup: CodeUnlock", Shown());
 		Assert.DoesNotContain("Scanner opens", Output);
-		Main();
-		Get<ItemList>("ShopItemList").Items.First(i => i.Name == "Kumewa").SpecialItem = false;
-		Do("click ShopButton");
-		Card("Kumewa").BuyButton.Press();
-		Do("wait 1");
+		Main("click ShopButton", "click FoodsTab", "click PlantsTab", "click BuyButton", "wait 1");
 		Assert.Contains("Scene loaded: Loading", Output);
 		Assert.Contains("scene: ScanUnlock", Shown());
 	}
