@@ -10,6 +10,7 @@ public static class EasyCodeScanner
 
 	public static void Initialize()
 	{
+		launched = false;
 		Debug.Log("Scanner ready");
 	}
 

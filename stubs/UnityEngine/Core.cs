@@ -845,7 +845,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (t.Assembly == typeof(Engine).Assembly || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+					if (!f.IsInitOnly && f.GetCustomAttribute<NonSerializedAttribute>() == null && (t.Assembly == typeof(Engine).Assembly || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
 						yield return f;
 		}
 
