@@ -134,7 +134,11 @@ public static partial class Scenes
 		{
 			ParentMask = Obj(c.Parent.name + "Mask", train).transform,
 			Character = c.Parent.transform,
-			LevelSetup = new[] { new UITrainingController.CorrectSetupTrainClass.SubClass(), new UITrainingController.CorrectSetupTrainClass.SubClass() }
+			LevelSetup = new[]
+			{
+				new UITrainingController.CorrectSetupTrainClass.SubClass { TreeArms = new UITrainingController.CorrectSetupTrainClass.SubClass.SubSubClass { CharacterPosition = new Vector3(0, -150, 0), MaskPosition = new Vector3(0, 100, 0) } },
+				new UITrainingController.CorrectSetupTrainClass.SubClass()
+			}
 		}).ToArray();
 		foreach (var s in training.CorrectSetupTrain.SelectMany(c => c.LevelSetup))
 			Deep(s);
@@ -364,6 +368,8 @@ public static partial class Scenes
 			Entry("Kumewa", ItemAtributes.ItemTypesEnum.Fruits, 50, 0, "3333"),
 			Entry("Pitaya", ItemAtributes.ItemTypesEnum.Plants, 30, 0, "4444", special: false),
 			Entry("Push Ups", ItemAtributes.ItemTypesEnum.Trainings, 25, 20),
+			Entry("Tree Arms", ItemAtributes.ItemTypesEnum.Trainings, 25, 20, train: ItemAtributes.TrainTypeEnum.TreeArms),
+			Entry("Squats", ItemAtributes.ItemTypesEnum.Trainings, 25, 20, train: ItemAtributes.TrainTypeEnum.Squats),
 			Entry("Break Dance", ItemAtributes.ItemTypesEnum.Trainings, 50, 0, "1111", ItemAtributes.TrainTypeEnum.BreakDance),
 			Entry("Ultraelement", ItemAtributes.ItemTypesEnum.Energetics, 20, 30),
 			Entry("Súper Ultraelement", ItemAtributes.ItemTypesEnum.Energetics, 50, 0, "2222")

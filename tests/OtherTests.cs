@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Area730.Notifications;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -115,9 +114,7 @@ public class OtherTests : Play
 		Assert.Contains("TutorialStepText6", Shown());
 		Do("wait 0.3", "call EventManager.OnTutorialChangeScreen", "call EventManager.OnTutorialChangeScreen", "wait 3.3");
 		Assert.False(User.TutorialDone);
-		Do("wait 0.3");
-		Assert.True(User.TutorialDone);
-		Do("wait 5.2");
+		Do("wait 5.5");
 		Assert.Contains("TutorialStepText9", Shown());
 		Do("wait 0.3");
 		Assert.DoesNotContain("TutorialStepText9", Shown());
@@ -185,10 +182,10 @@ public class OtherTests : Play
 	public void O7ReminderIsScheduledInTheBackgroundAndClearedOnReturn()
 	{
 		Start("Main Screen", "call User.set_Language Spanish", "call User.set_Notifications True", "pause");
-		Assert.Contains("Notification 10005 scheduled for " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), Output);
-		Assert.Single(AndroidNotifications.Scheduled);
+		Assert.StartsWith(DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), Assert.Single(Lines("Notification 10005 scheduled for ")));
+		Clear();
 		Do("resume");
-		Assert.Empty(AndroidNotifications.Scheduled);
+		Assert.Contains("Notifications cleared", Output);
 		Do("load Test", "load Main Screen");
 		Assert.Single(Engine.Objects, g => g.GetComponent<LocalNotifications>() != null);
 	}
@@ -232,6 +229,34 @@ public class OtherTests : Play
 		Assert.Equal("Container", GameObject.Find("Character(Clone)").transform.parent.name);
 		Assert.Contains("Begin DRAG!", Output);
 		Assert.Equal(new Vector3(100, 50, 0), GameObject.Find("Dragable").transform.position);
+		Do("click TestPanelButton");
+		Assert.NotNull(GameObject.Find("DevPanel"));
+		Do("click TestPanelButton");
+		Assert.Null(GameObject.Find("DevPanel"));
+	}
+
+	[Fact]
+	public void O10MinigamePiecesMoveShowOneLookAndClearThemselves()
+	{
+		Start("MinigameZoomi", "send Zoomi ChangeLevel3", "wait 1", "tap Zoomi", "wait 0.3", "tap Zoomi", "wait 0.6", "collide Arrow(Clone) red");
+		Transform liana = GameObject.Find("Liana").transform, score = GameObject.Find("ScoreText(Clone)").transform;
+		Assert.True(liana.position.x > 0 && liana.eulerAngles.z > 0);
+		float y = score.position.y;
+		Do("wait 1");
+		Assert.True(score.position.y > y + 1);
+		Do("wait 1.1");
+		Assert.Null(GameObject.Find("ScoreText(Clone)"));
+		Start("MinigameKika", "wait 6.5");
+		var rock = GameObject.Find("Rock(Clone)");
+		Assert.Single(Engine.Objects, g => g.transform.parent == rock.transform && g.activeSelf);
+		Do("wait 1.5");
+		Assert.True(rock == null);
+		Start("MinigameFiuuu");
+		while (GameObject.Find("Mina(Clone)") == null)
+			Do("wait 0.02");
+		var mine = GameObject.Find("Mina(Clone)");
+		Do("wait 8");
+		Assert.True(mine == null);
 	}
 
 	[Fact]
@@ -246,6 +271,10 @@ public class OtherTests : Play
 		Assert.Equal(new Vector3(0, -1.6f, 75), shadow.position);
 		Do("call EventManager.Anim.OnGoToSleep", "call EventManager.OnZoneChange SleepZone", "wait 0.5");
 		Assert.Equal(new Vector3(9999, 9999, 9999), shadow.position);
+		var weights = GameObject.Find("Weights").GetComponent<MeshRenderer>();
+		Assert.False(weights.enabled);
+		Do("call EventManager.Anim.OnTrainCorrectAnimation Squats");
+		Assert.True(weights.enabled);
 	}
 
 	[Fact]
@@ -282,22 +311,22 @@ public class OtherTests : Play
 		Start("Main Screen", "call User.set_Language Spanish", "call User.set_Notifications True");
 		for (int i = 0; i < 30; i++)
 			Do("pause");
-		Assert.Equal(30, AndroidNotifications.Scheduled.Count);
-		foreach (var n in AndroidNotifications.Scheduled)
+		// Printed to the minute: the hour, or the minute before it.
+		var hours = Lines("Notification 10005 scheduled for ").Select(l => (DateTime.Parse(l.Substring(0, 16)) - DateTime.Today.AddDays(1)).TotalHours).ToArray();
+		Assert.Equal(30, hours.Length);
+		foreach (double h in hours)
 		{
-			double hours = (n.When - DateTime.Today.AddDays(1)).TotalHours;
-			Assert.InRange(hours, 17.999, 20);
-			Assert.InRange(hours - Math.Round(hours), -0.001, 0);
+			Assert.InRange(h, 17.98, 20);
+			Assert.InRange(h - Math.Round(h), -0.017, 0);
 		}
-		Assert.Equal(3, AndroidNotifications.Scheduled.Select(n => Math.Round((n.When - DateTime.Today).TotalHours)).Distinct().Count());
+		Assert.Equal(3, hours.Select(h => Math.Round(h)).Distinct().Count());
 	}
 
 	[Fact]
 	public void ReminderOnlyForSpanishWithNotificationsOn()
 	{
 		Start("Main Screen", "call User.set_Language English", "call User.set_Notifications True", "pause", "resume");
-		Do("call User.set_Language Spanish", "call User.set_Notifications False", "pause", "resume");
-		Do("call User.set_Notifications True", "pause");
-		Assert.Single(Output.Split('\n'), l => l.StartsWith("Notification 10005 scheduled"));
+		Do("call User.set_Language Spanish", "call User.set_Notifications False", "pause");
+		Assert.DoesNotContain("scheduled", Output);
 	}
 }

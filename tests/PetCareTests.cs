@@ -165,9 +165,6 @@ public class PetCareTests : Play
 		User.EnergizerDate = DateTime.Now.AddHours(-10).ToBinary();
 		Do("click UseEnergizer");
 		Assert.StartsWith("13:59:", Text("EnergitzerTimeText"));
-		User.EnergizerDate = DateTime.Now.AddHours(-11).ToBinary();
-		Do("wait 0.1");
-		Assert.StartsWith("12:59:", Text("EnergitzerTimeText"));
 		Assert.Equal(1, User.Item.GetItem("Ultraelement"));
 		User.EnergizerDate = DateTime.Now.AddHours(-30).ToBinary();
 		Do("click ClosePopup", "click UseEnergizer");

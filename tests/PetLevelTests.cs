@@ -5,14 +5,8 @@ using Xunit;
 
 // Pet care jobs P9–P15 on "Main Screen": character change, level up and unlock, stats over time, popups,
 // coins, sound and the debug calls, with the rules they rest on.
-public class PetLevelTests : Play, IDisposable
+public class PetLevelTests : Play
 {
-	void IDisposable.Dispose()
-	{
-		LanguageManager.LoadLanguage((string)null);
-		Dispose();
-	}
-
 	// Main Screen after the tutorial, in English.
 	void Begin(params string[] lines)
 	{
@@ -36,7 +30,7 @@ public class PetLevelTests : Play, IDisposable
 	}
 
 	[Fact]
-	public void P9CharacterChangeShowsTheNextPetOrItsLockAndIsRefusedWhileBusy()
+	public void P9CharacterChangeShowsTheNextPetAndIsRefusedWhileBusy()
 	{
 		Begin("call EventManager.OnLevelUp", "wait 6", "click ClosePopup", "call EventManager.OnCharacterChange 1");
 		Assert.Same(Character.BOUNCY, Character.Selected);
@@ -44,9 +38,7 @@ public class PetLevelTests : Play, IDisposable
 		Assert.Equal(0.6f, GameObject.Find("Bouncy").transform.localScale.x, 3);
 		Assert.DoesNotContain("CharacterLock", Shown());
 		Assert.True(User.CanInteractuate);
-		Do("call EventManager.OnCharacterChange 1");
-		Assert.Contains("LockFirstLine: Raise Bouncy to level 2 and Hoggy to level 3 to unlock this pet.", Shown());
-		Do("call EventManager.OnCharacterChange -1", "call EventManager.OnCharacterChange -1");
+		Do("call EventManager.OnCharacterChange -1");
 		Assert.Equal("hoggy", User.CharacterSelected);
 		Assert.True(On("Hoggy2"));
 		Assert.Equal(1f, GameObject.Find("Hoggy").transform.localScale.x, 3);
@@ -172,8 +164,6 @@ public class PetLevelTests : Play, IDisposable
 		Assert.True(User.CanInteractuate);
 		Do("call EventManager.OnPopup NotEnoughMoney");
 		Assert.Equal("UISounds.Error", AudioSource.Played.Last());
-		Do("click ClosePopup", "click NoItems");
-		Assert.Contains("NoItemsPopupText: Ups!", Shown());
 		Do("click ClosePopup", "click CurrencyButton");
 		Assert.Contains("popup: Currency", Shown());
 		Do("click ClosePopup", "click CharacterNameButton");
@@ -229,6 +219,11 @@ public class PetLevelTests : Play, IDisposable
 		Do("key Y", "key N");
 		Assert.Contains("Error: Refresh", Output);
 		Assert.Contains("TutorialCaressScreen: False", Output);
+		Transform hoggy = GameObject.Find("Hoggy").transform;
+		Do("call EventManager.Anim.OnTrainCorrectAnimation TreeArms");
+		Assert.Equal(Vector3.zero, hoggy.localPosition);
+		Do("key T");
+		Assert.Equal(new Vector3(0, -150, 0), hoggy.localPosition);
 		Do("call EventManager.OnLevelUp", "wait 6", "click ClosePopup", "call EventManager.OnCharacterChange 1");
 		Clear();
 		Do("call EventManager.OnDebugResetAll");

@@ -37,7 +37,7 @@ public class ShopTests : ShopPlay
 		Assert.Equal(new[] { "3333", "4444", "1111", "2222" }, User.ItemCodes);
 		var cards = Engine.Objects.Where(g => g.GetComponent<Item>() != null && g.transform.parent.name.EndsWith("Panel"))
 			.Select(g => g.transform.parent.name + ":" + g.GetComponent<Item>().ItemName.text);
-		Assert.Equal("FruitsPanel:Guanaban BugsPanel:Ketungo SpecialItemsPanel:Kumewa PlantsPanel:Pitaya TrainingsPanel:Push Ups SpecialItemsPanel:Break Dance EnergeticsPanel:Ultraelement SpecialItemsPanel:Súper Ultraelement", string.Join(" ", cards));
+		Assert.Equal("FruitsPanel:Guanaban BugsPanel:Ketungo SpecialItemsPanel:Kumewa PlantsPanel:Pitaya TrainingsPanel:Push Ups TrainingsPanel:Tree Arms TrainingsPanel:Squats SpecialItemsPanel:Break Dance EnergeticsPanel:Ultraelement SpecialItemsPanel:Súper Ultraelement", string.Join(" ", cards));
 		Assert.Contains("ItemName: Guanaban", Shown());
 		Do("click TrainingsTab");
 		Assert.Contains("ItemName: Push Ups", Shown());
@@ -166,29 +166,26 @@ public class QRTests : ShopPlay
 		SpinWait.SpinUntil(() => { try { new TcpClient("127.0.0.1", int.Parse(port)).Dispose(); return true; } catch (SocketException) { return false; } }, 5000);
 	}
 
-	void Scan(string code)
+	// Scans the codes, closing the popup between them.
+	void Scan(params string[] codes)
 	{
-		Do("click ScanButton", "scan http://m.brand.example/h/" + code);
+		for (int i = 0; i < codes.Length; i++)
+		{
+			if (i > 0)
+				Do("click QRClose");
+			Do("click ScanButton", "scan http://m.brand.example/h/" + codes[i]);
+		}
 	}
 
 	[Fact]
-	public void S5_AnAcceptedCodeCountsAndShowsItsProgress()
+	public void S5_AcceptedCodesCountAndEveryThirdUpToNineGivesItsRewardThenReturnsToMain()
 	{
 		Main();
 		Scan("A001");
 		Assert.Equal(1, User.NumCodeQR);
 		Assert.Contains("Escanea dos códigos QR más", Shown());
-	}
-
-	[Fact]
-	public void TheThirdCodeGivesTheRewardAndClosingReturnsToMainThroughLoading()
-	{
-		Main();
-		Scan("A001");
 		Do("click QRClose");
-		Scan("A002");
-		Do("click QRClose");
-		Scan("A003");
+		Scan("A002", "A003");
 		Assert.Contains("Has desbloqueado el baile break dance", Shown());
 		Assert.Equal(70, User.Currency);
 		Assert.True(User.IsThisCodeUnlocked("1111"));
@@ -198,6 +195,21 @@ public class QRTests : ShopPlay
 		Assert.Contains("Scene loaded: Loading", Output);
 		Assert.Contains("Scene loaded: Main Screen", Output);
 		Assert.DoesNotContain("popup: QRPopup", Shown());
+		Scan("A004", "A005", "A006");
+		Assert.Contains("Has desbloqueado un súper Ultraelement", Shown());
+		Assert.Equal(90, User.Currency);
+		Assert.True(User.IsThisCodeUnlocked("2222"));
+		Assert.Equal(1, User.Item.GetItem("Súper Ultraelement"));
+		Do("click QRClose", "wait 1");
+		Scan("A007", "A008", "A009");
+		Assert.Contains("Has desbloqueado a Kumewa", Shown());
+		Assert.Equal(110, User.Currency);
+		Assert.True(User.IsThisCodeUnlocked("3333"));
+		Assert.Equal(1, User.Item.GetItem("Kumewa"));
+		Do("click QRClose", "wait 1");
+		Scan("A010");
+		Assert.Contains("Ya has desbloqueado todos los power-ups", Shown());
+		Assert.Equal(110, User.Currency);
 	}
 
 	[Fact]
