@@ -34,6 +34,8 @@ public static class Host
 		Game.GetType("LoadLevel").GetField("SceneName").SetValue(null, null);
 		typeof(LanguageManager).GetField("textTable", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Time.timeScale = 1;
+		Physics.gravity = new Vector3(0, -9.81f, 0);
+		Input.acceleration = Vector3.zero;
 		Scenes.RegisterAll();
 		Engine.LoadScene(scene ?? "Start");
 		Engine.Frame();
