@@ -56,18 +56,19 @@ public static partial class Scenes
 		return Obj(name, Assets);
 	}
 
-	static GameObject _assets;
-	static GameObject Assets
+	// An inactive root for the prefabs, an active one for the blank objects.
+	static GameObject _assets, _blanks;
+	static GameObject Assets { get { return Root(ref _assets, "(assets)", false); } }
+	static GameObject Blanks { get { return Root(ref _blanks, "(blank)", true); } }
+
+	static GameObject Root(ref GameObject root, string name, bool active)
 	{
-		get
+		if (root == null)
 		{
-			if (_assets == null)
-			{
-				_assets = new GameObject("(assets)");
-				_assets.SetActive(false);
-			}
-			return _assets;
+			root = new GameObject(name);
+			root.SetActive(active);
 		}
+		return root;
 	}
 
 	// Gives every reference that the scene left empty a blank object, as the editor's saved scene would
@@ -102,16 +103,5 @@ public static partial class Scenes
 		if (type.IsClass && type.GetCustomAttribute<SerializableAttribute>() != null && type.GetConstructor(Type.EmptyTypes) != null)
 			return Activator.CreateInstance(type);
 		return null;
-	}
-
-	static GameObject _blanks;
-	static GameObject Blanks
-	{
-		get
-		{
-			if (_blanks == null)
-				_blanks = new GameObject("(blank)");
-			return _blanks;
-		}
 	}
 }

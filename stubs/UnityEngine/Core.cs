@@ -97,20 +97,25 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			if (value == _active)
-				return;
-			var all = transform.Descendants().Select(t => t.gameObject).ToList();
+			if (value != _active)
+				ChangeActivity(transform, () => _active = value);
+		}
+
+		// Makes a change under top, then wakes or puts to sleep the behaviours whose object it turned on or off.
+		internal static void ChangeActivity(Transform top, Action change)
+		{
+			var all = top.Descendants().Select(t => t.gameObject).ToList();
 			var before = all.Select(g => g.activeInHierarchy).ToList();
-			_active = value;
+			change();
 			if (Engine.Building)
 				return;
 			for (int i = 0; i < all.Count; i++)
 				if (before[i] != all[i].activeInHierarchy)
 					foreach (var b in all[i].Components.OfType<MonoBehaviour>().ToList())
-						if (value)
-							b.Activate();
-						else
+						if (before[i])
 							b.Deactivate();
+						else
+							b.Activate();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -320,10 +325,12 @@ namespace UnityEngine
 		{
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
-			bool wasActive = gameObject.activeInHierarchy;
-			_parent?.Children.Remove(this);
-			_parent = p;
-			p?.Children.Add(this);
+			GameObject.ChangeActivity(this, () =>
+			{
+				_parent?.Children.Remove(this);
+				_parent = p;
+				p?.Children.Add(this);
+			});
 			if (worldPositionStays)
 			{
 				position = pos;
@@ -331,13 +338,6 @@ namespace UnityEngine
 				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
 				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
-			if (wasActive != gameObject.activeInHierarchy)
-				foreach (var g in Descendants().Select(t => t.gameObject).Where(g => g.activeSelf).ToList())
-					foreach (var b in g.Components.OfType<MonoBehaviour>().ToList())
-						if (wasActive)
-							b.Deactivate();
-						else
-							b.Activate();
 		}
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
@@ -511,11 +511,17 @@ namespace UnityEngine
 			{
 				Building = false;
 			}
-			foreach (var g in Objects.Skip(first).Where(o => o.activeInHierarchy).ToList())
+			Awaken(Objects.Skip(first));
+			Debug.Log("Scene loaded: " + name);
+		}
+
+		// Awake and OnEnable for the active ones among newly built objects.
+		static void Awaken(IEnumerable<GameObject> objects)
+		{
+			foreach (var g in objects.Where(o => o.activeInHierarchy).ToList())
 				foreach (var b in g.Components.OfType<MonoBehaviour>().ToList())
 					if (!b.Destroyed && g.activeInHierarchy)
 						b.Activate();
-			Debug.Log("Scene loaded: " + name);
 		}
 
 		internal static MethodInfo Method(Type type, string name)
@@ -550,25 +556,21 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+				LogException(e.InnerException);
 				return null;
 			}
+		}
+
+		static void LogException(Exception e)
+		{
+			Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
 		internal static bool Send(IEnumerable<GameObject> targets, string name, object arg)
 		{
 			bool found = false;
-			foreach (var g in targets.ToList())
-				foreach (var b in g.Components.OfType<MonoBehaviour>().ToList())
-				{
-					MethodInfo m = Method(b.GetType(), name);
-					if (m == null)
-						continue;
-					found = true;
-					object result = Invoke(b, m, arg);
-					if (result is IEnumerator e)
-						b.StartCoroutine(e);
-				}
+			foreach (var b in targets.SelectMany(g => g.Components.OfType<MonoBehaviour>()).ToList())
+				found |= Call(b, name, arg);
 			return found;
 		}
 
@@ -578,15 +580,9 @@ namespace UnityEngine
 				Frame();
 		}
 
-		static IEnumerable<MonoBehaviour> Live()
-		{
-			return Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<MonoBehaviour>())
-				.Where(b => b.enabled && b.Awoken && !b.Destroyed).ToList();
-		}
-
 		static void Each(string method)
 		{
-			foreach (var b in Live())
+			foreach (var b in Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.Components.OfType<MonoBehaviour>()).ToList())
 				if (!b.Destroyed && b.isActiveAndEnabled && b.Started)
 					Call(b, method);
 		}
@@ -694,7 +690,7 @@ namespace UnityEngine
 				}
 				catch (Exception ex)
 				{
-					Debug.LogError(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace);
+					LogException(ex);
 					c.Stack.Clear();
 					continue;
 				}
@@ -735,12 +731,7 @@ namespace UnityEngine
 					DestroyNow(child.gameObject);
 				bool active = g.activeInHierarchy;
 				foreach (var b in g.Components.OfType<MonoBehaviour>().ToList())
-				{
-					if (active)
-						b.Deactivate();
-					if (b.Awoken)
-						Call(b, "OnDestroy");
-				}
+					Retire(b, active);
 				foreach (var c in g.Components)
 					Kill(c);
 				g.transform.parent?.Children.Remove(g.transform);
@@ -750,17 +741,21 @@ namespace UnityEngine
 			else if (obj is Component c)
 			{
 				if (c is MonoBehaviour b)
-				{
-					if (b.gameObject.activeInHierarchy)
-						b.Deactivate();
-					if (b.Awoken)
-						Call(b, "OnDestroy");
-				}
+					Retire(b, b.gameObject.activeInHierarchy);
 				Kill(c);
 				c.gameObject.Components.Remove(c);
 			}
 			else
 				obj.Destroyed = true;
+		}
+
+		// OnDisable (when its object is active) and OnDestroy, before the behaviour goes.
+		static void Retire(MonoBehaviour b, bool active)
+		{
+			if (active)
+				b.Deactivate();
+			if (b.Awoken)
+				Call(b, "OnDestroy");
 		}
 
 		static void Kill(Component c)
@@ -806,10 +801,7 @@ namespace UnityEngine
 			if (rotation.HasValue)
 				copy.transform.rotation = rotation.Value;
 			if (!Building)
-				foreach (var g in copy.transform.Descendants().Select(t => t.gameObject).Where(g => g.activeInHierarchy).ToList())
-					foreach (var b in g.Components.OfType<MonoBehaviour>().ToList())
-						if (!b.Destroyed && g.activeInHierarchy)
-							b.Activate();
+				Awaken(copy.transform.Descendants().Select(t => t.gameObject));
 			return original is GameObject ? copy : (Object)map[original];
 		}
 
@@ -824,10 +816,7 @@ namespace UnityEngine
 			gt.localPosition = st.localPosition;
 			gt.localRotation = st.localRotation;
 			gt.localScale = st.localScale;
-			if (st is RectTransform sr && gt is RectTransform gr)
-			{
-				gr.sizeDelta = sr.sizeDelta;
-			}
+			((RectTransform)gt).sizeDelta = ((RectTransform)st).sizeDelta;
 			foreach (var c in source.Components)
 				if (!(c is Transform))
 				{
@@ -892,8 +881,7 @@ namespace UnityEngine
 			{
 				object copy = Activator.CreateInstance(t);
 				map[v] = copy;
-				foreach (var f in Fields(t))
-					f.SetValue(copy, CopyValue(f.GetValue(v), map));
+				CopyFields(v, copy, map);
 				return copy;
 			}
 			return v;
