@@ -89,7 +89,7 @@ public class ShadowController : MonoBehaviour {
 				case "TrainSquats" : SetCorrectTransform(_s.Squats); break;
 				case "TrainPushUps1H" : 
 				case "TrainPushUps2H" : SetCorrectTransform(_s.PushUps); break;
-				case "BreakDance" : SetCorrectTransform(_s.BreakDance); break;
+				case "TrainBreakDance" : SetCorrectTransform(_s.BreakDance); break;
 			}
 		}
 		else if (Character.Selected.IsSleeping || Character.Selected.IsGoingToSleep) {

@@ -198,11 +198,14 @@ public class PetCareTests : Play
 	public void P5BreakDanceTakesThreeExercisesAndEveryThirdTrainingPaysTen()
 	{
 		Main("call User.Item.SetItem \"Break Dance\" 3");
+		var shadow = Obj("Shadow").GetComponent<ShadowController>();
+		shadow.TSetup.Hedgehog.BreakDance.Position = new Vector3(1, 2, 3);
 		Zone("TrainZone");
 		Do("wait 5");
 		for (int i = 3; i > 0; i--)
 		{
 			StartTrain();
+			Assert.Equal(new Vector3(1, 2, 3), shadow.T.position);
 			Assert.Equal(0, Obj("Exercise4").GetComponent<UnityEngine.UI.Image>().color.a);
 			Exercise(3);
 			Finish();
