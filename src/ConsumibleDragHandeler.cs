@@ -88,13 +88,13 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
                 if (Character.Selected.CanEat())
                 {
                     User.OnAction = true;
+                    _throwed = true;
                     OnEndDrag(eventData);
                     transform.position = _startPosition;
                     DOTween.Kill("Scale");
                     _rt.localScale = Vector3.one * ScaleWhenDrag;
                     EventManager.OnThrowFood();
                     EventManager.OnCloseMenu();
-                    _throwed = true;
                 }
                 else
                 {

@@ -31,7 +31,7 @@ public class DragableHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 	public void OnEndDrag(PointerEventData eventData)
 	{
 		itemsBeginDragged = null;
-		if(this.transform.parent != this.startParent) this.transform.position = this.startPosition;
+		if(this.transform.parent == this.startParent) this.transform.position = this.startPosition;
 	}
 
 	// Use this for initialization

@@ -322,7 +322,7 @@ public class EventManager : MonoBehaviour {
 
     public static void OnBuyTraining()
     {
-        GoogleAnalytics.Client.SendEventHit("Buy", "Item", string.Empty, 1, false);
+        GoogleAnalytics.Client.SendEventHit("Buy", "Training", string.Empty, 1, false);
         if (BuyTraining != null)
             BuyTraining();
 

@@ -175,16 +175,19 @@ public class KikaController : MonoBehaviour {
 
 	public void ChangeLevel1(){
 		Character.Selected.Level = 1;
+		Time.timeScale = 1;
 		Application.LoadLevel(Application.loadedLevelName);
 	}
 
 	public void ChangeLevel2(){
 		Character.Selected.Level = 2;
+		Time.timeScale = 1;
 		Application.LoadLevel(Application.loadedLevelName);
 	}
 
 	public void ChangeLevel3(){
 		Character.Selected.Level = 3;
+		Time.timeScale = 1;
 		Application.LoadLevel(Application.loadedLevelName);
 	}
 

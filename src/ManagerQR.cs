@@ -59,10 +59,8 @@ public class ManagerQR : MonoBehaviour
 			// if this qr code was not scanned yet
 			if (!User.DoesThatQRCodeExist(code))
 			{
-				User.AddQRCode(code);
-
 				WWW www = new WWW(url + WWW.EscapeURL(code));
-				StartCoroutine(WaitForRequest(www));
+				StartCoroutine(WaitForRequest(www, code));
 			}
 			else
 			{
@@ -75,7 +73,7 @@ public class ManagerQR : MonoBehaviour
 		}
 	}
 
-	private IEnumerator WaitForRequest(WWW www)
+	private IEnumerator WaitForRequest(WWW www, string code)
 	{
 		Debug.Log("Inside of WaitForRequest");
 		yield return www;
@@ -88,6 +86,7 @@ public class ManagerQR : MonoBehaviour
 			// Codigo verificado como valido
 			if (www.data == "{\"result\":\"ok\"}")
 			{
+				User.AddQRCode(code);
 				User.NumCodeQR ++;
 				Debug.Log("Codigo valido! NumCodeQR: " + User.NumCodeQR);
 

@@ -151,6 +151,8 @@ public class PopupsController : MonoBehaviour {
 			User.CanInteractuate = false;
 			CharacterNameInfo.SetActive(true);
 		}else	{
+			BG.SetActive(false);
+			User.CanInteractuate = true;
 			HideAll();
 		}
 	}

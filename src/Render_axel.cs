@@ -114,6 +114,7 @@ public class Render_axel : MonoBehaviour {
 			RenderTexture.active = null; // added to avoid errors
 			Destroy (rt);
 			byte[] bytes = screenShot.EncodeToPNG ();
+			Destroy (screenShot);
 			string filename = ScreenShotName (width, height);
 			System.IO.File.WriteAllBytes (filename, bytes);
 			Debug.Log (string.Format ("Took screenshot to: {0}", filename));

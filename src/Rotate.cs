@@ -16,7 +16,7 @@ public class Rotate : MonoBehaviour {
 		if(!Transform)	{
 			_rt.Rotate(Vector3.up, Speed);
 		}else	{
-			transform.Rotate(transform.up, Speed);
+			transform.Rotate(Vector3.up, Speed);
 		}
 	}
 }

@@ -24,7 +24,7 @@ public class Screenshot : MonoBehaviour {
 	}
 
 	public string ScreenShotName(int width, int height) {
-		return string.Format("{0}/screenshots/{1}-{2}.jpg", Application.dataPath, Application.loadedLevelName, Resoluion);
+		return string.Format("{0}/screenshots/{1}-{2}.png", Application.dataPath, Application.loadedLevelName, Resoluion);
 	}
 	
 	private bool takeHiResShot = false;
@@ -73,6 +73,7 @@ public class Screenshot : MonoBehaviour {
 			RenderTexture.active = null; // added to avoid errors
 			Destroy(rt);
 			byte[] bytes = screenShot.EncodeToPNG();
+			Destroy(screenShot);
 			string filename = ScreenShotName(width, height);
 			System.IO.File.WriteAllBytes(filename, bytes);
 			Debug.Log(string.Format("Took screenshot to: {0}", filename));

@@ -473,48 +473,49 @@ public class SoundController : MonoBehaviour
 
     void ZoneChange(Character.Zone z)
     {
+        StopCoroutine("BreakDanceSound");
         switch (z)
         {
             case Character.Zone.SleepZone:
                 StopCoroutine("PlayAmbient");
-                StartCoroutine(PlayAmbient(AmbientSounds.Sleeping));
+                StartCoroutine("PlayAmbient", AmbientSounds.Sleeping);
                 break;
             case Character.Zone.TrainZone:
                 StopCoroutine("PlayAmbient");
                 if (Character.Selected.InTrain && Character.Selected.TrainSelectedName == "TrainBreakDance")
-                    StartCoroutine(PlayAmbient(AmbientSounds.BreakDance));
+                    StartCoroutine("PlayAmbient", AmbientSounds.BreakDance);
                 else
-                    StartCoroutine(PlayAmbient(AmbientSounds.Training));
+                    StartCoroutine("PlayAmbient", AmbientSounds.Training);
                 break;
             case Character.Zone.MinigameZone:
                 StopCoroutine("PlayAmbient");
                 switch (Character.Selected.Id)
                 {
                     case 1:
-                        StartCoroutine(PlayAmbient(AmbientSounds.CharacterAmbientClass.Hedgehog));
+                        StartCoroutine("PlayAmbient", AmbientSounds.CharacterAmbientClass.Hedgehog);
                         break;
                     case 2:
-                        StartCoroutine(PlayAmbient(AmbientSounds.CharacterAmbientClass.Kangaroo));
+                        StartCoroutine("PlayAmbient", AmbientSounds.CharacterAmbientClass.Kangaroo);
                         break;
                     case 3:
-                        StartCoroutine(PlayAmbient(AmbientSounds.CharacterAmbientClass.Koala));
+                        StartCoroutine("PlayAmbient", AmbientSounds.CharacterAmbientClass.Koala);
                         break;
                     case 4:
-                        StartCoroutine(PlayAmbient(AmbientSounds.CharacterAmbientClass.Turtle));
+                        StartCoroutine("PlayAmbient", AmbientSounds.CharacterAmbientClass.Turtle);
                         break;
                 }
                 break;
             case Character.Zone.EatZone:
             case Character.Zone.EnergizerZone:
                 StopCoroutine("PlayAmbient");
-                StartCoroutine(PlayAmbient(AmbientSounds.EatEnergizer));
+                StartCoroutine("PlayAmbient", AmbientSounds.EatEnergizer);
                 break;
         }
     }
     void CheckBreakDanceTrain()
     {
         StopCoroutine("PlayAmbient");
-        StartCoroutine(BreakDanceSound());
+        StartCoroutine("BreakDanceSound");
     }
     IEnumerator BreakDanceSound()
     {
@@ -522,9 +523,9 @@ public class SoundController : MonoBehaviour
         Debug.Log("Character.Selected.doingTrain:" + Character.Selected.DoingTrain);
         Debug.Log("Character.Selected.TrainSelectedName:" + Character.Selected.TrainSelectedName);
         if (Character.Selected.InTrain && Character.Selected.TrainSelectedName == "TrainBreakDance")
-            StartCoroutine(PlayAmbient(AmbientSounds.BreakDance));
+            StartCoroutine("PlayAmbient", AmbientSounds.BreakDance);
         else
-            StartCoroutine(PlayAmbient(AmbientSounds.Training));
+            StartCoroutine("PlayAmbient", AmbientSounds.Training);
     }
     IEnumerator PlayAmbient(AudioClip ac)
     {

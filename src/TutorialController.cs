@@ -56,8 +56,8 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	void Update () {
-		// N raises the same event the tutorial screens use to advance.
-		if (Input.GetKeyDown (KeyCode.N)) {
+		// N raises the same event the tutorial screens use to advance, while the tutorial runs.
+		if (Input.GetKeyDown (KeyCode.N) && !User.TutorialDone) {
 			EventManager.OnTutorialChangeScreen ();
 		}
 	}

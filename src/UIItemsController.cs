@@ -562,7 +562,6 @@ public class UIItemsController : MonoBehaviour {
     }
 
     public void StartTrain() {
-        Character.Selected.DoingTrain = false;
         if (Character.Selected.CurrentZoneEnum != Character.Zone.TrainZone) {
             return;
         }

@@ -397,10 +397,11 @@ public class UITrainingController : MonoBehaviour
 
     void UpdatePositions()
     {
-        // Only the character is put back at its captured position; the mask keeps its current
-        // position.
+        // The character and its mask are put back at their captured positions.
         this.CorrectSetupTrain[Character.Selected.Id - 1].Character.localPosition =
                 this.CorrectSetupTrain[Character.Selected.Id - 1].InitCharacterPosition;
+        this.CorrectSetupTrain[Character.Selected.Id - 1].ParentMask.localPosition =
+                this.CorrectSetupTrain[Character.Selected.Id - 1].InitMaskPosition;
     }
 
     /// <summary>

@@ -182,6 +182,21 @@ public class MinigameTests : Play
 		Do("click DebugBack", "wait 0.1");
 		Assert.DoesNotContain("Loading", Output);
 		Assert.Contains("scene: Main Screen", Shown());
+		// After a finished game (time stopped behind the popup) the level buttons and the menu start time again.
+		Start("MinigameFiuuu", "wait 3.5");
+		Hit();
+		Hit();
+		Hit();
+		Do("wait 1.5", "send Fiuuu ChangeLevel2", "wait 1");
+		Assert.Equal(1, Time.timeScale);
+		Assert.Contains("Meters: 2\n", Shown());
+		Start("MinigameKika", "wait 6.5", "trigger Kika Rock(Clone)", "trigger Kika Rock(Clone)", "trigger Kika Rock(Clone)", "wait 1.5", "send Kika ChangeLevel1");
+		Assert.Equal(1, Time.timeScale);
+		Start("MinigameZoomi");
+		for (int i = 0; i < 10; i++)
+			Do(Shot(null));
+		Do("wait 1", "click DebugRestart");
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]

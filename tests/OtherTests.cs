@@ -193,7 +193,7 @@ public class OtherTests : Play
 	[Fact]
 	public void O8ScreenshotToolsWriteImagesNamedBySceneAndResolution()
 	{
-		string shot = Fresh(Application.dataPath, "screenshots/Test-Iphone5.jpg");
+		string shot = Fresh(Application.dataPath, "screenshots/Test-Iphone5.png");
 		string frame = Fresh(Application.dataPath, "English/Test-Iphone4-000.png"), next = Fresh(Application.dataPath, "English/Test-Iphone4-001.png");
 		string stopped = Fresh(Application.dataPath, "English/Test-Iphone4-002.png");
 		Start("Test", "key W", "key W", "key S", "key Z");
@@ -228,7 +228,7 @@ public class OtherTests : Play
 		Assert.Null(GameObject.Find("TestModel1"));
 		Assert.Equal("Container", GameObject.Find("Character(Clone)").transform.parent.name);
 		Assert.Contains("Begin DRAG!", Output);
-		Assert.Equal(new Vector3(100, 50, 0), GameObject.Find("Dragable").transform.position);
+		Assert.Equal(Vector3.zero, GameObject.Find("Dragable").transform.position);
 		Do("click TestPanelButton");
 		Assert.NotNull(GameObject.Find("DevPanel"));
 		Do("click TestPanelButton");

@@ -179,6 +179,8 @@ public class PetCareTests : Play
 		Do("wait 5");
 		StartTrain();
 		Exercise(4);
+		// An item consumed during the training does not start it again.
+		Do("call EventManager.OnConsumeItem", "wait 2");
 		Assert.NotNull(GameObject.Find("TrainExercise"));
 		Assert.Equal(20, Hoggy.LevelTrain);
 		Exercise(1);
@@ -280,7 +282,7 @@ public class PetCareTests : Play
 	[Fact]
 	public void P8ZoneChangeShowsItsZoneWithItsAmbientAndItems()
 	{
-		Main("call User.Item.SetItem \"Push Ups\" 1");
+		Main("call User.Item.SetItem \"Push Ups\" 1", "wait 1");
 		AudioSource.Played.Clear();
 		Zone("TrainZone");
 		Assert.NotNull(GameObject.Find("TrainBG"));
@@ -295,5 +297,8 @@ public class PetCareTests : Play
 		Assert.Null(GameObject.Find("TrainPanel"));
 		Assert.Null(Engine.Objects.FirstOrDefault(g => g.name == "TrainMask" && g.activeSelf));
 		Assert.Contains("AmbientSounds.Sleeping", AudioSource.Played);
+		// Leaving the zone as a training finishes: the new zone's ambient stays.
+		Do("call EventManager.OnFinishTrain", "call EventManager.OnZoneChange EatZone", "wait 3");
+		Assert.Equal("AmbientSounds.EatEnergizer", Obj("ASAmbient").GetComponent<AudioSource>().clip.name);
 	}
 }

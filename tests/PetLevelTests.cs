@@ -169,7 +169,8 @@ public class PetLevelTests : Play
 		Do("click ClosePopup", "click CharacterNameButton");
 		Assert.Contains("popup: CharacterNameInfo", Shown());
 		Do("click CharacterNameButton");
-		Assert.DoesNotContain("CharacterNameInfo", Shown());
+		Assert.DoesNotContain("popup", Shown());
+		Assert.True(User.CanInteractuate);
 	}
 
 	[Fact]
@@ -210,6 +211,10 @@ public class PetLevelTests : Play
 	[Fact]
 	public void P15DebugCallsAndKeys()
 	{
+		// N steps the tutorial while it runs, and does nothing after it.
+		Start("Main Screen", "wait 1", "key N");
+		Assert.Contains("TutorialCaressScreen: False", Output);
+		Clear();
 		Begin("call EventManager.OnHungry 30", "call EventManager.OnDebugLevelStatus");
 		Assert.Contains("Eat %: 30", Output);
 		Do("key K");
@@ -218,7 +223,7 @@ public class PetLevelTests : Play
 		Assert.Equal(4, Engine.Objects.Count(g => g.name.StartsWith("EnergizerParticles") && g.activeSelf));
 		Do("key Y", "key N");
 		Assert.Contains("Error: Refresh", Output);
-		Assert.Contains("TutorialCaressScreen: False", Output);
+		Assert.DoesNotContain("TutorialCaressScreen", Output);
 		Transform hoggy = GameObject.Find("Hoggy").transform;
 		Do("call EventManager.Anim.OnTrainCorrectAnimation TreeArms");
 		Assert.Equal(Vector3.zero, hoggy.localPosition);

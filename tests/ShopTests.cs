@@ -234,6 +234,10 @@ public class QRTests : ShopPlay
 		Assert.Contains("WWW Error", Output);
 		Assert.Contains("Este código QR no existe", Shown());
 		Assert.Equal(0, User.NumCodeQR);
+		// The code that did not get through may be scanned again.
+		Do("click QRClose");
+		Scan("A001");
+		Assert.Equal(1, User.NumCodeQR);
 	}
 
 	[Fact]
