@@ -369,14 +369,14 @@ public static class Character
 			}
 			get
 			{
-				int min = PlayerPrefs.GetInt(Name + "Level");
+				int level = PlayerPrefs.GetInt(Name + "Level");
 
-				if (min < 1)
-					min = 1;
-				else if (min > 3)
-					min = 3;
+				if (level < 1)
+					level = 1;
+				else if (level > 3)
+					level = 3;
 
-				return min;
+				return level;
 			}
 		}
 	}

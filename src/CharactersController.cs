@@ -400,8 +400,8 @@ public class CharactersController : MonoBehaviour
 		
 	public string FirstCharToUpper(string input)
 	{
-		char upper = input.First ();
-		return upper.ToString().ToUpper ()+ input.Substring (1);
+		char first = input.First ();
+		return first.ToString().ToUpper ()+ input.Substring (1);
 	}
 
 }

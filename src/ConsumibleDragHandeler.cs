@@ -26,7 +26,7 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
 
     private Vector3 _initScale;
     private bool _resetCalled;
-    private MeshRenderer _m;
+    private MeshRenderer _hiddenMesh;
     private bool _activatedNow;
 
     // Use this for initialization
@@ -146,7 +146,7 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
     {
         if (Character.Selected.CurrentZoneEnum == Character.Zone.TrainZone && Training || Character.Selected.CurrentZoneEnum == Character.Zone.EatZone && !Training)
         {
-            _m = mr;
+            _hiddenMesh = mr;
             _resetCalled = true;
             mr.enabled = false;
             StartCoroutine(ShowAfterTime(2f, mr));
@@ -184,7 +184,7 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
         if (_resetCalled)
         {
             _resetCalled = false;
-            _m.enabled = true;
+            _hiddenMesh.enabled = true;
             _throwed = false;
             User.CanInteractuate = true;
             EventManager.OnRefreshItem();
@@ -198,7 +198,7 @@ public class ConsumibleDragHandeler : MonoBehaviour, IBeginDragHandler, IDragHan
         if (_resetCalled)
         {
             _resetCalled = false;
-            _m.enabled = true;
+            _hiddenMesh.enabled = true;
             _throwed = false;
             User.CanInteractuate = true;
             EventManager.OnRefreshItem();

@@ -52,11 +52,11 @@ public class LocalNotifications : MonoBehaviour
     {
         if(pause && !firstTime)
         {
-            System.DateTime now2 = System.DateTime.Now.AddDays(1);
+            System.DateTime tomorrow = System.DateTime.Now.AddDays(1);
             // The integer Random.Range excludes 21, so the hour is 18, 19 or 20.
             int TomorrowHour = UnityEngine.Random.Range(18, 21);
 
-            System.TimeSpan diff = System.DateTime.FromBinary(System.DateTime.Parse(now2.Year + "-" + now2.Month + "-" + now2.Day + " " + TomorrowHour + ":00:00").ToBinary()) - System.DateTime.Now;
+            System.TimeSpan diff = System.DateTime.FromBinary(System.DateTime.Parse(tomorrow.Year + "-" + tomorrow.Month + "-" + tomorrow.Day + " " + TomorrowHour + ":00:00").ToBinary()) - System.DateTime.Now;
             
             // The messages exist only in Spanish, so only Spanish users with notifications on get
             // one.
@@ -88,21 +88,21 @@ public class LocalNotifications : MonoBehaviour
         // Picks any of the three messages, since the maximum is excluded.
         Message = ListOfMensajes[Random.Range(0, ListOfMensajes.Length)];
         
-        System.DateTime now2 = System.DateTime.Now.AddDays(1);
+        System.DateTime tomorrow = System.DateTime.Now.AddDays(1);
         int TomorrowHour = UnityEngine.Random.Range(18, 21);
 
         // Example: at 15:30 with hour 19, the target is 19:00 tomorrow and diff is 27.5 h.
-        System.TimeSpan diff = System.DateTime.FromBinary(System.DateTime.Parse(now2.Year + "-" + now2.Month + "-" + now2.Day + " " + TomorrowHour + ":00:00").ToBinary()) - System.DateTime.Now;
+        System.TimeSpan diff = System.DateTime.FromBinary(System.DateTime.Parse(tomorrow.Year + "-" + tomorrow.Month + "-" + tomorrow.Day + " " + TomorrowHour + ":00:00").ToBinary()) - System.DateTime.Now;
 
         // Whole seconds until that time (99000 in the example). setDelay multiplies by 1000, which
         // stays within int for up to about 24 days.
-        int miliseconds = (int) diff.TotalSeconds;
+        int delaySeconds = (int) diff.TotalSeconds;
 
         NotificationBuilder nb = new NotificationBuilder(ID_GLOBAL_NOTIFY, Title, Message);
         nb.setTicker("")
             .setDefaults(-1)
             .setAlertOnlyOnce(true)
-            .setDelay(miliseconds * 1000)
+            .setDelay(delaySeconds * 1000)
             .setRepeating(false)
             .setAutoCancel(false)
             .setColor("")

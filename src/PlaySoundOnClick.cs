@@ -5,14 +5,14 @@ public class PlaySoundOnClick : MonoBehaviour
 {
     public SoundController.UI UISound;
     
-    private Button _b;
+    private Button _button;
 
     public void Start()
     {
-        _b = GetComponent<Button>();
+        _button = GetComponent<Button>();
         // On every click of this object's Button, the chosen UI sound is sent through
         // EventManager.
-        _b.onClick.AddListener(() =>
+        _button.onClick.AddListener(() =>
         {
             EventManager.OnSound(UISound);
         });

@@ -30,7 +30,7 @@ public class PopupsController : MonoBehaviour {
 	void ShowPopup(PopupTypes t)	{
 		if(!User.TutorialDone)	{return;}
 
-		var type = false;
+		var positive = false;
 		BG.SetActive(true);
 		User.PopupOpened = true;
 		if(!User.ShopOpened && !User.OptionsOpened)	{
@@ -39,57 +39,57 @@ public class PopupsController : MonoBehaviour {
 
 		switch(t)	{
 			case PopupTypes.NotEnoughMoney :
-				type = false;
+				positive = false;
 				_target = NotEnoughMoney;
 				break;
 
 			case PopupTypes.ItemLocked :
-				type = false;
+				positive = false;
 				_target = ItemLocked;
 				break;
 
 			case PopupTypes.ItemUnlocked :
-				type = false;
+				positive = false;
 				_target = ItemUnlocked;
 				break;
 
 			case PopupTypes.ItemBought :
-				type = true;
+				positive = true;
 				_target = ItemBought;
 				break;
 
 			case PopupTypes.TrainBought :
-				type = true;
+				positive = true;
 				_target = TrainBought;
 				break;
 
 			case PopupTypes.EnergitzerBought :
-				type = true;
+				positive = true;
 				_target = EnergitzerBought;
 				break;
 
 			case PopupTypes.TrainNeedEnergy :
-				type = false;
+				positive = false;
 				_target = TrainNeedEnergy;
 				break;
 
 			case PopupTypes.TrainNeedFood :
-				type = false;
+				positive = false;
 				_target = TrainNeedFood;
 				break;
 
 			case PopupTypes.TrainFinish :
-				type = true;
+				positive = true;
 				_target = TrainFinish;
 				break;
 
 			case PopupTypes.CharacterUnlock :
-				type = true;
+				positive = true;
 				_target = CharacterUnlocked;
 				break;
 
 			case PopupTypes.LevelThree :
-				type = true;
+				positive = true;
 				GoogleAnalytics.Client.SendEventHit("Character", "Level Three", Character.Selected.TraducedName, 1, false);
 				if(Character.KOYA.Level >= 3 && Character.ZOOMIE.Level >= 3)	{
 					_target = AllLevelsThree;
@@ -99,23 +99,23 @@ public class PopupsController : MonoBehaviour {
 				break;
 
 			case PopupTypes.MustFinishTrain :
-				type = false;
+				positive = false;
 				_target = MustFinishTrain;
 				break;
 
 			case PopupTypes.EnergitzerTime :
 				EnergitzerTimeSetup.Opened = true;
-				type = false;
+				positive = false;
 				_target = EnergitzerTime;
 				break;
 
 			case PopupTypes.CodeUnlock :
-				type = true;
+				positive = true;
 				_target = CodeUnlock;
 				break;
 
 			case PopupTypes.Currency :
-				type = true;
+				positive = true;
 				_target = Currency;
 				break;
 		}
@@ -123,7 +123,7 @@ public class PopupsController : MonoBehaviour {
 		_target.transform.localScale = Vector3.zero;
 		_target.SetActive(true);
 		_target.transform.DOScale(Vector3.one, EffectTime).SetEase(EaseType).SetId("AnimatePopup");
-		EventManager.OnSound(type ? SoundController.UI.Correct : SoundController.UI.Error);
+		EventManager.OnSound(positive ? SoundController.UI.Correct : SoundController.UI.Error);
 	}
 
 	public void ClosePopup()	{
@@ -317,8 +317,8 @@ public class PopupsController : MonoBehaviour {
 		[HideInInspector]
 		public bool Opened;
 
-		public void SetTime(TimeSpan elapsed)	{
-			var timer = elapsed.Hours.ToString("00") + ":" + elapsed.Minutes.ToString("00") + ":" + elapsed.Seconds.ToString("00");
+		public void SetTime(TimeSpan remaining)	{
+			var timer = remaining.Hours.ToString("00") + ":" + remaining.Minutes.ToString("00") + ":" + remaining.Seconds.ToString("00");
 			Time.text = timer;
 		}
 	}

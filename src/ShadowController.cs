@@ -27,7 +27,7 @@ public class ShadowController : MonoBehaviour {
 		public TClass TreeArms;
 		public TClass BreakDance;
 	}
-	private CClass _s;
+	private CClass _setup;
 
 	[System.Serializable]
 	public class TClass {
@@ -38,7 +38,7 @@ public class ShadowController : MonoBehaviour {
 	private TClass _sleeping;
 
 	void Start () {
-		_s = new CClass();
+		_setup = new CClass();
 		_sleeping = new TClass();
 		_sleeping.Position = new Vector3(9999f, 9999f, 9999f);
 		T.gameObject.SetActive(true);
@@ -48,16 +48,16 @@ public class ShadowController : MonoBehaviour {
 	void SelectCorrectCharacter() {
 		switch (Character.Selected.Id) {
 			case 1 : 
-				_s = TSetup.Hedgehog;
+				_setup = TSetup.Hedgehog;
 				break;
 			case 2 : 
-				_s = TSetup.Kangaroo;
+				_setup = TSetup.Kangaroo;
 				break;
 			case 3 : 
-				_s = TSetup.Koala;
+				_setup = TSetup.Koala;
 				break;
 			case 4 : 
-				_s = TSetup.Turtle;
+				_setup = TSetup.Turtle;
 				break;
 		}
 		UpdateShadow();
@@ -82,21 +82,21 @@ public class ShadowController : MonoBehaviour {
 	private void UpdateShadowReal() {
 		if (Character.Selected.DoingTrain) {
 			switch (Character.Selected.TrainSelectedName) {
-				case "TrainAbs" : SetCorrectTransform(_s.Abdominals); break;
-				case "TrainTreeAbs" : SetCorrectTransform(_s.TreeAbdominals); break;
-				case "TrainTreeArms" : SetCorrectTransform(_s.TreeArms); break;
-				case "TrainBurpees" : SetCorrectTransform(_s.Burpees); break;
-				case "TrainSquats" : SetCorrectTransform(_s.Squats); break;
+				case "TrainAbs" : SetCorrectTransform(_setup.Abdominals); break;
+				case "TrainTreeAbs" : SetCorrectTransform(_setup.TreeAbdominals); break;
+				case "TrainTreeArms" : SetCorrectTransform(_setup.TreeArms); break;
+				case "TrainBurpees" : SetCorrectTransform(_setup.Burpees); break;
+				case "TrainSquats" : SetCorrectTransform(_setup.Squats); break;
 				case "TrainPushUps1H" : 
-				case "TrainPushUps2H" : SetCorrectTransform(_s.PushUps); break;
-				case "TrainBreakDance" : SetCorrectTransform(_s.BreakDance); break;
+				case "TrainPushUps2H" : SetCorrectTransform(_setup.PushUps); break;
+				case "TrainBreakDance" : SetCorrectTransform(_setup.BreakDance); break;
 			}
 		}
 		else if (Character.Selected.IsSleeping || Character.Selected.IsGoingToSleep) {
 			SetCorrectTransform(_sleeping);
 		}
 		else {
-			SetCorrectTransform(_s.Standard);
+			SetCorrectTransform(_setup.Standard);
 		}
 	}
 

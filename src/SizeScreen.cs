@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class SizeScreen : MonoBehaviour {
 	private void Start() {
-		TMPro.TextMeshProUGUI component = this.GetComponent<TMPro.TextMeshProUGUI>();
-		float num = Screen.height / Screen.dpi;
-		UnityEngine.Debug.Log("[[[[[[[[[[[[[[ SIZE ]]]]]]]]]]]]]: " + num);
-		component.text = num.ToString("0.000");
+		TMPro.TextMeshProUGUI label = this.GetComponent<TMPro.TextMeshProUGUI>();
+		float heightInches = Screen.height / Screen.dpi;
+		Debug.Log("[[[[[[[[[[[[[[ SIZE ]]]]]]]]]]]]]: " + heightInches);
+		label.text = heightInches.ToString("0.000");
 	}
 }

@@ -82,17 +82,17 @@ public class TutorialController : MonoBehaviour {
 			MingameStar.sprite = StarEmpty;
 			return;
 		}
-		var one = 0;
-		var two = 0;
+		var fadeOutIndex = 0;
+		var fadeInIndex = 0;
 		if (PartOne.ID % 2 == 0) {
-			one = 1;
+			fadeOutIndex = 1;
 		} else {
-			two = 1;
+			fadeInIndex = 1;
 		}
 		PartOne.Imgs[PartOne.ID % 2].sprite = PartOne.Sprts [PartOne.ID];
 		PartOne.T.text = PartOne.Texts [PartOne.ID];
-		PartOne.Imgs[one].DOFade (0f, PartOne.EffectTime).SetEase (Ease.InOutSine);
-		PartOne.Imgs[two].DOFade (1f, PartOne.EffectTime).SetEase (Ease.InOutSine);
+		PartOne.Imgs[fadeOutIndex].DOFade (0f, PartOne.EffectTime).SetEase (Ease.InOutSine);
+		PartOne.Imgs[fadeInIndex].DOFade (1f, PartOne.EffectTime).SetEase (Ease.InOutSine);
 
 		// The last slide shows every star filled.
 		if (PartOne.ID == PartOne.Sprts.Length - 1) {

@@ -80,17 +80,17 @@ public class UIEnergyController : MonoBehaviour
 	private void CalculateStatsOverDisconectedPeriod(float secondsElapsed)
 	{
 		float quant = EnergyGainPerRefresh * (secondsElapsed / RefreshTime);
-		DecreaseEnergy(quant);
+		IncreaseEnergy(quant);
 	}
 
 	private IEnumerator RefreshStates()
 	{
 		yield return new WaitForSeconds(RefreshTime);
-		DecreaseEnergy(EnergyGainPerRefresh);
+		IncreaseEnergy(EnergyGainPerRefresh);
 		StartCoroutine(RefreshStates());
 	}
 
-	private void DecreaseEnergy(float quantity)
+	private void IncreaseEnergy(float quantity)
 	{
 		float q = quantity - (quantity / 100);
 

@@ -95,13 +95,13 @@ public class UIItemsController : MonoBehaviour {
 
     private bool _tutorialTrainPassed;
 
-    private bool _b;
+    private bool _actionDelayValue;
 
-    private float _t;
+    private float _actionDelayTime;
 
     public GameObject[] Particles;
 
-    private bool _noItems;
+    private bool _hasItems;
 
     private bool _delayFix;
 
@@ -180,18 +180,18 @@ public class UIItemsController : MonoBehaviour {
     /// </summary>
     private void InitItems() {
         for (var n = 0; n < ItemListScript.Items.Count; n++) {
-            GameObject gameobject1 = Instantiate(ItemListScript.Items[n].Model);
-            gameobject1.transform.SetParent(ParentTrans);
-            gameobject1.transform.eulerAngles = Vector3.zero;
-            gameobject1.transform.localScale = Vector3.one * 10000;
-            gameobject1.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 26, 0);
-            gameobject1.SetActive(false);
-            var r = gameobject1.AddComponent<Rigidbody>();
+            GameObject itemModel = Instantiate(ItemListScript.Items[n].Model);
+            itemModel.transform.SetParent(ParentTrans);
+            itemModel.transform.eulerAngles = Vector3.zero;
+            itemModel.transform.localScale = Vector3.one * 10000;
+            itemModel.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 26, 0);
+            itemModel.SetActive(false);
+            var r = itemModel.AddComponent<Rigidbody>();
             r.useGravity = false;
-            var item = gameobject1.AddComponent<AddForce>();
+            var item = itemModel.AddComponent<AddForce>();
             item.SetResetSetup();
             ItemsForce[n] = item;
-            ItemsArray[n] = gameobject1;
+            ItemsArray[n] = itemModel;
         }
     }
 
@@ -659,15 +659,15 @@ public class UIItemsController : MonoBehaviour {
     }
 
     private void OnActionDelay(bool v, float time) {
-        _b = v;
-        _t = time;
+        _actionDelayValue = v;
+        _actionDelayTime = time;
         StopCoroutine("OnActionDelayCoroutine");
         StartCoroutine("OnActionDelayCoroutine");
     }
 
     private IEnumerator OnActionDelayCoroutine() {
-        yield return new WaitForSeconds(_t);
-        EventManager.OnAction(_b);
+        yield return new WaitForSeconds(_actionDelayTime);
+        EventManager.OnAction(_actionDelayValue);
     }
 
     /// <summary>
@@ -718,7 +718,7 @@ public class UIItemsController : MonoBehaviour {
         // Inverted so the arrows and the count and percent labels are on when there are items and
         // off while the overlay shows.
         v = !v;
-        _noItems = v;
+        _hasItems = v;
         LeftButton.interactable = v;
         RightButton.interactable = v;
         LeftButtonTraining.interactable = v;

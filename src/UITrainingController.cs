@@ -189,20 +189,20 @@ public class UITrainingController : MonoBehaviour
     void SelectOwnerImage()
     {
         // Stays null if the owner matches no case, which leaves the image without a sprite.
-        Sprite auxI = null;
+        Sprite ownerSprite = null;
 
         if (User.LanguageEnum == User.Languages.Spanish)
         {
             switch (User.Owner)
             {
                 case OwnersController.Owners.Ac:
-                    auxI = this.AcSpanish;
+                    ownerSprite = this.AcSpanish;
                     break;
                 case OwnersController.Owners.Ti:
-                    auxI = this.TiSpanihs;
+                    ownerSprite = this.TiSpanihs;
                     break;
                 case OwnersController.Owners.Mel:
-                    auxI = this.MelSpanish;
+                    ownerSprite = this.MelSpanish;
                     break;
             }
         }
@@ -211,17 +211,17 @@ public class UITrainingController : MonoBehaviour
             switch (User.Owner)
             {
                 case OwnersController.Owners.Ac:
-                    auxI = this.Ac;
+                    ownerSprite = this.Ac;
                     break;
                 case OwnersController.Owners.Ti:
-                    auxI = this.Ti;
+                    ownerSprite = this.Ti;
                     break;
                 case OwnersController.Owners.Mel:
-                    auxI = this.Mel;
+                    ownerSprite = this.Mel;
                     break;
             }
         }
-        this.ExerciseImage.sprite = auxI;
+        this.ExerciseImage.sprite = ownerSprite;
     }
 
     /// <summary>

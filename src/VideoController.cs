@@ -27,8 +27,8 @@ public class VideoController : MonoBehaviour {
     {
         // Screen height in inches. For 2048 px at 264 dpi this is about 7.8, so it counts as a
         // tablet.
-        float screenDPI = Screen.height / Screen.dpi;
-        if (screenDPI < 3.5f) return false;
+        float screenHeightInches = Screen.height / Screen.dpi;
+        if (screenHeightInches < 3.5f) return false;
         return true;
     }
 	
