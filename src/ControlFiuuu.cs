@@ -31,11 +31,11 @@ public class ControlFiuuu : MonoBehaviour
 	void Start ()
 	{
         // Tilt input involves no touches, so this stops the screen from dimming during a run.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         _initScale = transform.localScale;
 		rigid = GetComponent<Rigidbody> ();
 		// The level picks the model: level 1 uses model[0], so there must be one entry per level.
-		model[(int)Character.Selected.Level - 1].SetActive(true);
+		model[Character.Selected.Level - 1].SetActive(true);
 		AudioSource aS = GetComponent<AudioSource>();
 
 		if(!User.Sound)

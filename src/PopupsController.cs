@@ -318,8 +318,7 @@ public class PopupsController : MonoBehaviour {
 		public bool Opened;
 
 		public void SetTime(TimeSpan remaining)	{
-			var timer = remaining.Hours.ToString("00") + ":" + remaining.Minutes.ToString("00") + ":" + remaining.Seconds.ToString("00");
-			Time.text = timer;
+			Time.text = remaining.Hours.ToString("00") + ":" + remaining.Minutes.ToString("00") + ":" + remaining.Seconds.ToString("00");
 		}
 	}
 }

@@ -377,8 +377,7 @@ public class UITrainingController : MonoBehaviour
     {
         yield return new WaitForSeconds(0.2f);
 
-        Character.Zone z = Character.Selected.CurrentZoneEnum;
-        if (z == Character.Zone.TrainZone)
+        if (Character.Selected.CurrentZoneEnum == Character.Zone.TrainZone)
         {
             EventManager.OnTrainingUpdateScale();
             for (var i = 0; i < this.TrainMasks.Length; i++)

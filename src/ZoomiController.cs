@@ -50,7 +50,7 @@ public class ZoomiController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		tcontroller = gameObject.GetComponent<TargetsController>() as TargetsController;
+		tcontroller = gameObject.GetComponent<TargetsController>();
 		tcontroller.NextTarget();
 		// model is indexed by Level-1, so Level must be 1..model.Length.
 		model[Character.Selected.Level-1].SetActive(true);
