@@ -39,9 +39,9 @@ public class OptionsController : MonoBehaviour {
 		Code(i+4);
 		string owner = string.Empty;
 		switch(i)	{
-			case 0 : owner = "AC"; break;
-			case 1 : owner = "TI"; break;
-			case 2 : owner = "MEL"; break;
+			case OwnersController.Owners.Ac : owner = "AC"; break;
+			case OwnersController.Owners.Ti : owner = "TI"; break;
+			case OwnersController.Owners.Mel : owner = "MEL"; break;
 		}
 		GoogleAnalytics.Client.SendEventHit("Selection", "Trainer", owner, 1, false);
 
@@ -56,13 +56,13 @@ public class OptionsController : MonoBehaviour {
 		MelText.color = UnselectedCharacterColor;
 
 		switch(User.Owner)	{
-			case 0:
+			case OwnersController.Owners.Ac:
 				AcText.color = SelectedCharacterColor;
 				break;
-			case 1:
+			case OwnersController.Owners.Ti:
 				TiText.color = SelectedCharacterColor;
 				break;
-			case 2:
+			case OwnersController.Owners.Mel:
 				MelText.color = SelectedCharacterColor;
 				break;
 		}
